@@ -1,0 +1,7 @@
+namespace PrireRel.Perk
+{
+    public class MagnetPerk : BasePowerup
+    {
+        public override EPowerup PowerupType => EPowerup.Magnet;
+    }
+}

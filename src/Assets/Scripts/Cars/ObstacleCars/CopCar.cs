@@ -1,0 +1,71 @@
+using PrireRel;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class CopCar : ObstacleCar
+{
+    public static List<CopCar> allCopCars = new List<CopCar>();
+
+    public override void Activate()
+    {
+        base.Activate();
+        allCopCars.Add(this);
+    }
+
+    protected void OnDisable()
+    {
+        allCopCars.Remove(this);
+    }
+
+    public static CopCar DangerousCarCopOnLane (Car targetCar, Lane lane)
+    {
+        float min_distance = 10000f;
+        
+        CopCar cop_best = null;
+        for (int i=0; i<allCopCars.Count;i++)
+        {
+            CopCar c = allCopCars [i];
+             
+            float dist = 0;
+            bool dangerous = c.CanOvertake (targetCar, lane, out dist);
+            if (dangerous && dist < min_distance)
+            {
+                cop_best = c;
+                min_distance = dist;
+            }
+        }
+        
+        return cop_best;
+    }
+
+    public static CopCar DangerousCopCar (Car  targetCar)
+    {
+        float min_distance = 10000f;
+        CopCar cop_best = null;
+        for (int i=0; i<allCopCars.Count; i++)
+        {
+            CopCar c = allCopCars [i];
+            if (c.CarMotor.Stopped)
+                continue;
+
+            Lane l = c.CarController.CurrentLane;
+            if (!l)
+                continue;
+
+            float dist = 0;
+            bool dangerous = c.CanOvertake (targetCar, l, out dist);
+            if (dangerous && dist < min_distance)
+            {
+                cop_best = c;
+                min_distance = dist;
+            }
+        }
+
+        return cop_best;
+    }
+}
+
+[RequireComponent(typeof(CopCar))]
+public class CopCarController : BaseCarController
+{
+}

@@ -1,0 +1,30 @@
+using PrireRel.Road;
+using UnityEngine;
+
+namespace PrireRel.Situation
+{
+
+    public class LootSpawner : BaseSpawner
+    {
+        public Loot.LootItem prefab;
+
+        protected override bool IgnoreGlobalSpawnChance => false;
+
+        virtual protected Loot.LootItem GetPrefab(ContentStorage c)
+        {
+            return prefab;
+        }
+
+        protected override void ProcessSpawn(RoadManager roadManager, RoadBlock roadBlock, RaceSituation situation, Vector3 position)
+        {
+            Vector3 spawnPos = position;
+
+            var content = PrefabSingleton<ContentStorage>.GetInstance;
+            
+            var itemPrefab = GetPrefab(content);
+
+            var newLoot = itemPrefab.Spawn<Loot.LootItem>(content.lootStorage, spawnPos, Quaternion.identity);
+        }
+    }
+
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class UHideRestorePurchases : MonoBehaviour
+{
+    public GameObject restorePurchasesButton;
+    private void Start() 
+    {
+        restorePurchasesButton.SetActive(false);
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class GameplayByProgress : MonoBehaviour {
+
+	void Start () {}
+	void Update () {}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class UBuildVersion : MonoBehaviour
+{
+    void Start()
+    {
+    }
+}

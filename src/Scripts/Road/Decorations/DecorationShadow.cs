@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace PrireRel.Decoration
+{
+    [RequireComponent(typeof(SpriteRenderer))]
+	public class DecorationShadow : MonoBehaviour
+	{
+	}
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+namespace PrireRel.Road
+{
+	public class ResizableRoadBlock : RoadBlock
+	{
+	    public float RoadBlockSpawnOffset = 0;
+		public float RoadBlockSize = 20;
+	    public override float SpawnOffset
+	    {
+	        get { return RoadBlockSpawnOffset; }
+	    }
+
+		public override float RoadLength { get { return RoadBlockSize; } }
+		public override float DestroyOffsetMultip { get { return 1; } }
+		public override bool IsResizable { get { return true; } }
+	}
+}

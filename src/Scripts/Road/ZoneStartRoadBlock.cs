@@ -1,0 +1,7 @@
+namespace PrireRel.Road
+{
+    public class ZoneStartRoadBlock :  RoadBlock
+    {
+        public RoadZone transitionRoadZone;
+    }
+}

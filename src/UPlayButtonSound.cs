@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class UPlayButtonSound : UBaseButton {
+
+    protected override void OnClickActionLogic()
+    {
+        
+    }
+
+    protected override void UpdateVisualsActionLogic()
+    {
+        return;
+    }
+
+}
