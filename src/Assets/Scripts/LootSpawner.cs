@@ -23,7 +23,7 @@ namespace PrireRel.Situation
             
             var itemPrefab = GetPrefab(content);
 
-            var newLoot = itemPrefab.Spawn<Loot.LootItem>(content.lootStorage, spawnPos, Quaternion.identity);
+            var newLoot = Resources.ResourcesManager.GetInstance.Spawn(itemPrefab, spawnPos, Quaternion.identity);
         }
     }
 

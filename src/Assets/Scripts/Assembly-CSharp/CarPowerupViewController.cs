@@ -4,7 +4,7 @@ using UnityEngine.Events;
 
 public class CarPowerupViewController : MonoBehaviour
 {
-    public Perk.EPowerup powerupType;
+    public PrireRel.Perk.EPowerup powerupType;
     public PlayerCar myCar;
 
     private ParticleSystem _loopParticles;
@@ -14,15 +14,15 @@ public class CarPowerupViewController : MonoBehaviour
         get
         {
             VFXManager player = UnitySingleton<VFXManager>.GetInstance;
-            if (this.powerupType == Perk.EPowerup.DoubleCoin)
+            if (this.powerupType == PrireRel.Perk.EPowerup.DoubleCoin)
             {
                 return player.DoubleCoinLoopVFX;
             }
-            else if (this.powerupType == Perk.EPowerup.Magnet)
+            else if (this.powerupType == PrireRel.Perk.EPowerup.Magnet)
             {
                 return player.MagnetLoopVFX;
             }
-            else if (this.powerupType == Perk.EPowerup.Shield)
+            else if (this.powerupType == PrireRel.Perk.EPowerup.Shield)
             {
                 return player.TankLoopVFX;
             }

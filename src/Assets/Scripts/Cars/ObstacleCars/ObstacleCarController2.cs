@@ -18,7 +18,7 @@ public class ObstacleCarController : BaseCarController
 
     protected void CheckMovingCorrentLane()
     {
-        Road.RoadBlock block = _car.CalculateCurrentRoadBlock;
+        PrireRel.Road.RoadBlock block = _car.CalculateCurrentRoadBlock;
         Lane forwardLane = null;
         if (_carMotor.DirectionOppositePlayer)
         {

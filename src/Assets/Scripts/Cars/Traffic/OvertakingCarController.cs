@@ -36,7 +36,7 @@ public class OvertakingCarController : BaseCarController
 
         //[1] get available lanes
 
-		Road.RoadBlock block = _car.CalculateCurrentRoadBlock;
+		PrireRel.Road.RoadBlock block = _car.CalculateCurrentRoadBlock;
 		for (int i = 0; i < block.GetLanesAvailableForCar(_car).Length; i++)  
         {
 			Lane l = block.GetLanesAvailableForCar (_car) [i];
@@ -47,7 +47,7 @@ public class OvertakingCarController : BaseCarController
         //[2] find dangerous cars
 
         Lane bestLane = null;
-        Car.CalculateClosestCars(allCars, _car, Road.RoadBlock.ROAD_LENGTH);
+        Car.CalculateClosestCars(allCars, _car, PrireRel.Road.RoadBlock.ROAD_LENGTH);
 		for (int i = 0; i < allCars.Count; i++) 
         {
 			Car c = allCars [i];

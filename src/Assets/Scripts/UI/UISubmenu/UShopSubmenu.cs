@@ -105,7 +105,7 @@ public class UShopSubmenu : UISubmenu
         var car = _centeredView.target;
         currentCarTitle.UpdateText(car.localizationName);
 
-        if(car.priceType == PlayerCar.PriceType.Default)
+        if(car.priceType == PlayerCar.PriceType.defaultStartCar)
         {
             IsCurrentCarPurchased = true;
         }

@@ -1,0 +1,11 @@
+namespace PrireRel.Perk
+{
+    public enum EPowerup
+    {
+        Nitro,
+        Poison,
+        Shield,
+        Magnet,
+        DoubleCoin,
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Car crossing the road on a crossroad, moved by CrossroadCarMotor
+/// </summary>
+public class CrossroadCar : Car
+{
+}

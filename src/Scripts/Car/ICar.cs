@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace PrireRel
+{
+    public interface ICar
+    {
+        Transform transform { get; }
+    }
+}

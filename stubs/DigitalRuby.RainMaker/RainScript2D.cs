@@ -1,0 +1,14 @@
+// Stand-in for the Rain Maker asset's rain scripts (no particles: the intensity is stored).
+using UnityEngine;
+
+namespace DigitalRuby.RainMaker
+{
+    public class BaseRainScript : MonoBehaviour
+    {
+        public float RainIntensity;
+    }
+
+    public class RainScript2D : BaseRainScript
+    {
+    }
+}

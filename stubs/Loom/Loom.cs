@@ -1,0 +1,99 @@
+// Stand-in for the "Loom" main-thread dispatcher: queued actions run in the frame loop, delayed ones after scaled time.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class Loom : MonoBehaviour
+{
+    struct Delayed
+    {
+        public float time;
+        public Action action;
+    }
+
+    static readonly object _lock = new object();
+    static readonly List<Action> _queued = new List<Action>();
+    static readonly List<Delayed> _delayed = new List<Delayed>();
+    static Loom _runner;
+
+    static Loom()
+    {
+        Driver.ResetHooks += Clear;
+    }
+
+    // Runs the action in the next Update of the runner.
+    public static void QueueOnMainThread(Action action)
+    {
+        lock (_lock)
+        {
+            _queued.Add(action);
+        }
+        EnsureRunner();
+    }
+
+    // Runs the action once delaySeconds of scaled time have passed.
+    public static void QueueDelayed(Action action, float delaySeconds)
+    {
+        lock (_lock)
+        {
+            _delayed.Add(new Delayed { time = Time.time + delaySeconds, action = action });
+        }
+        EnsureRunner();
+    }
+
+    static void EnsureRunner()
+    {
+        if (_runner == null)
+        {
+            var holder = new GameObject("Loom");
+            DontDestroyOnLoad(holder);
+            _runner = holder.AddComponent<Loom>();
+        }
+    }
+
+    static void Clear()
+    {
+        lock (_lock)
+        {
+            _queued.Clear();
+            _delayed.Clear();
+        }
+        _runner = null;
+    }
+
+    void Update()
+    {
+        if (_runner != this)
+        {
+            return;
+        }
+
+        var due = new List<Action>();
+        lock (_lock)
+        {
+            due.AddRange(_queued);
+            _queued.Clear();
+            for (int i = 0; i < _delayed.Count; i++)
+            {
+                if (_delayed[i].time <= Time.time + 1e-4f)
+                {
+                    due.Add(_delayed[i].action);
+                    _delayed.RemoveAt(i);
+                    i--;
+                }
+            }
+        }
+
+        foreach (var action in due)
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
+        }
+    }
+}

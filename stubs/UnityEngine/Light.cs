@@ -1,0 +1,23 @@
+// Stand-in for UnityEngine's Light (lights nothing; values are stored).
+namespace UnityEngine
+{
+    public class Light : Behaviour
+    {
+        [SerializeField]
+        float _intensity = 1f;
+        [SerializeField]
+        Color _color = Color.white;
+
+        public float intensity
+        {
+            get { return _intensity; }
+            set { _intensity = value; }
+        }
+
+        public Color color
+        {
+            get { return _color; }
+            set { _color = value; }
+        }
+    }
+}
