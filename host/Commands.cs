@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Linq;
 using System.Reflection;
 using System.Text;
 using PrireRel.Account;
@@ -99,8 +98,7 @@ namespace Host
             {
                 if (button.gameObject.name == name && button.isActiveAndEnabled && button.interactable)
                 {
-                    Click(() => button.onClick.Invoke());
-                    Driver.Frame();
+                    Pointer.Click(() => button.onClick.Invoke());
                     return string.Empty;
                 }
             }
@@ -110,26 +108,12 @@ namespace Host
             {
                 if (toggle.gameObject.name == name && toggle.isActiveAndEnabled && toggle.interactable)
                 {
-                    Click(() => toggle.isOn = !toggle.isOn);
-                    Driver.Frame();
+                    Pointer.Click(() => toggle.isOn = !toggle.isOn);
                     return string.Empty;
                 }
             }
 
             return Error("no active button named '" + name + "'");
-        }
-
-        static void Click(Action click)
-        {
-            try
-            {
-                click();
-            }
-            catch (Exception e)
-            {
-                // As the event system does: the listener's exception is logged, the frame goes on.
-                Debug.LogException(e);
-            }
         }
 
         string Steer(float value, string arg)
@@ -178,9 +162,13 @@ namespace Host
             var output = new StringBuilder();
             output.Append("scene: ").Append(SceneManager.GetActiveScene().name).Append('\n');
 
+            // A submenu or popup is on screen while activated (its object stays active when its panel closes).
             foreach (var behaviour in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
             {
-                if ((behaviour is UISubmenu || behaviour is IPopup) && behaviour.gameObject.activeInHierarchy)
+                var submenu = behaviour as UISubmenu;
+                var popup = behaviour as IPopup;
+                bool shown = submenu != null ? submenu.IsActivated : popup != null && popup.IsActivated;
+                if (shown)
                 {
                     output.Append('[').Append(behaviour.gameObject.name).Append("]\n");
                 }

@@ -106,6 +106,7 @@ namespace Host
             content.magnetPrefab = assets.magnet;
             content.nitroPrefab = assets.nitro;
             content.poisonPrefab = assets.poison;
+            content.oilPrefab = assets.oil;
             content.obstacleCars = new Car[] { assets.obstacleCar, assets.slowCar, assets.copCar, assets.overtakingCar, assets.madCar };
             content.crossroadCars = new CrossroadCar[0];
 

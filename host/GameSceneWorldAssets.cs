@@ -31,6 +31,7 @@ namespace Host
         public MagnetLoot magnet;
         public Nitro nitro;
         public PoisonItem poison;
+        public Oil oil;
 
         public ObstacleCar obstacleCar;
         public ObstacleCar slowCar;
@@ -207,6 +208,15 @@ namespace Host
 
             letter = LootPrefab<Letter>("Letter");
             letter.letterText = HB.Add<UnityEngine.UI.Text>("Letter label", letter.transform);
+
+            // A road hitch: a "RoadHitch"-tagged trigger on the road.
+            var oilGo = Driver.CreatePrefab("Oil");
+            oilGo.tag = "RoadHitch";
+            var oilArea = oilGo.AddComponent<BoxCollider2D>();
+            oilArea.size = LootSize;
+            oilArea.isTrigger = true;
+            oilGo.AddComponent<SpriteRenderer>().sprite = HB.Sprite;
+            oil = oilGo.AddComponent<Oil>();
         }
 
         // A traffic car: the Car kind first (controllers require it), its motor, its controller, two looks.
@@ -283,17 +293,13 @@ namespace Host
 
         void CreateEffects()
         {
-            coinSpawnVFX = Driver.CreatePrefab("Coin spawn VFX");
-            coinSpawnVFX.AddComponent<ParticleSystem>();
-            carAccidentParticles = Driver.CreatePrefab("Car accident particles");
-            carAccidentParticles.AddComponent<ParticleSystem>();
+            coinSpawnVFX = Particles("Coin spawn VFX").gameObject;
+            carAccidentParticles = Particles("Car accident particles").gameObject;
             magnetLoopVFX = Particles("Magnet loop VFX");
             tankLoopVFX = Particles("Shield loop VFX");
             doubleCoinLoopVFX = Particles("Double coin loop VFX");
-            carHitVFX = Driver.CreatePrefab("Car hit VFX");
-            carHitVFX.AddComponent<ParticleSystem>();
-            hornVFX = Driver.CreatePrefab("Horn VFX");
-            hornVFX.AddComponent<ParticleSystem>();
+            carHitVFX = Particles("Car hit VFX").gameObject;
+            hornVFX = Particles("Horn VFX").gameObject;
         }
     }
 }

@@ -33,45 +33,45 @@ namespace Host
 
             // Endless ones (EndlessWorld.xml); level mode picks among them too.
             var s = Situation("o200", LaneClass._2);
-            Traffic(s, L2(1), 0f, obstacleCar);
-            Traffic(s, L2(0), 6f, obstacleCar);
-            Coins(s, L2(1), -8f, 3);
+            Traffic(s, L2(1), 8f, obstacleCar);
+            Traffic(s, L2(0), 4f, obstacleCar);
+            Coins(s, L2(1), -2f, 3);
 
             s = Situation("o201", LaneClass._2);
-            Traffic(s, L2(1), 5f, obstacleCar);
-            Fuel(s, L2(1), -6f);
-            Pickup(s, letter, L2(0), -2f);
+            Traffic(s, L2(1), 8f, obstacleCar);
+            Fuel(s, L2(1), -2f);
+            Pickup(s, letter, L2(0), 2f);
 
             s = Situation("o202", LaneClass._2);
             Traffic(s, L2(0), 6f, copCar);
-            Coins(s, L2(1), -4f, 2);
+            Coins(s, L2(1), 0f, 2);
 
             s = Situation("o203", LaneClass._2);
             Traffic(s, L2(1), Behind, overtakingCar);
-            Coins(s, L2(0), -2f, 2);
-            Pickup(s, letter, L2(1), 6f);
+            Coins(s, L2(0), 2f, 2);
+            Pickup(s, letter, L2(1), 4f);
 
             s = Situation("o204", LaneClass._2);
-            Traffic(s, L2(0), 0f, obstacleCar);
-            Fuel(s, L2(1), 4f);
+            Traffic(s, L2(0), 6f, obstacleCar);
+            Fuel(s, L2(1), 2f);
 
             s = Situation("o401", LaneClass._4);
-            Traffic(s, L4(2), 0f, obstacleCar);
+            Traffic(s, L4(2), 8f, obstacleCar);
             Traffic(s, L4(0), 6f, obstacleCar);
-            Coins(s, L4(3), -6f, 3);
+            Coins(s, L4(3), -2f, 3);
 
             s = Situation("o402", LaneClass._4);
-            Traffic(s, L4(1), 4f, copCar);
+            Traffic(s, L4(1), 6f, copCar);
             Traffic(s, L4(3), Behind, overtakingCar);
-            Pickup(s, letter, L4(2), 6f);
+            Pickup(s, letter, L4(2), 4f);
 
             s = Situation("o4Cross1", LaneClass._4, true);
-            Traffic(s, L4(3), 4f, obstacleCar);
-            Coins(s, L4(2), -4f, 2);
+            Traffic(s, L4(3), 8f, obstacleCar);
+            Coins(s, L4(2), 0f, 2);
 
             s = Situation("oBonus1", LaneClass._4);
-            Pickup(s, magnet, L4(2), -8f);
-            Coins(s, L4(2), -5f, 4);
+            Pickup(s, magnet, L4(2), -4f);
+            Coins(s, L4(2), -2f, 4);
 
             s = Situation("oBonus2", LaneClass._4);
             Pickup(s, nitro, L4(3), -4f);
@@ -79,14 +79,14 @@ namespace Host
 
             s = Situation("oBonus3", LaneClass._4);
             Pickup(s, poison, L4(2), 2f);
-            Traffic(s, L4(3), -2f, obstacleCar);
+            Traffic(s, L4(3), 8f, obstacleCar);
 
             // Level-only ones (LevelPatternsGenerator's name lists).
             for (int i = 0; i < 2; i++)
             {
                 s = Situation("o2Cross" + i, LaneClass._2, true);
-                Traffic(s, L2(i), 4f, i == 0 ? obstacleCar : slowCar);
-                Coins(s, L2(1), -6f, 2);
+                Traffic(s, L2(i), 8f, i == 0 ? obstacleCar : slowCar);
+                Coins(s, L2(1), 0f, 2);
             }
 
             var plain = new List<string> { "o400-1", "o400-2", "o400-3" };
@@ -101,20 +101,20 @@ namespace Host
             {
                 s = Situation(plain[i], LaneClass._4);
                 int along = 2 + i % 2;
-                Traffic(s, L4(along), 0f, kinds[i % kinds.Length]);
-                Traffic(s, L4(i % 2), 6f, obstacleCar);
+                Traffic(s, L4(along), 8f, kinds[i % kinds.Length]);
+                Traffic(s, L4(i % 2), 4f, obstacleCar);
                 if (i % 3 == 0)
                 {
                     Traffic(s, L4(5 - along), Behind, overtakingCar);
                 }
-                Coins(s, L4(5 - along), -6f, 3);
+                Coins(s, L4(5 - along), -2f, 3);
             }
 
             for (int n = 2; n <= 6; n++)
             {
                 s = Situation("o4Cross" + n, LaneClass._4, true);
-                Traffic(s, L4(n % 4), 4f, n % 2 == 0 ? slowCar : obstacleCar);
-                Coins(s, L4(2 + (n + 1) % 2), -4f, 2);
+                Traffic(s, L4(n % 4), 8f, n % 2 == 0 ? slowCar : obstacleCar);
+                Coins(s, L4(2 + (n + 1) % 2), 0f, 2);
             }
 
             var bonusPickups = new LootItem[] { magnet, letter, benzin, nitro };
@@ -124,22 +124,22 @@ namespace Host
                 LootItem pickup = bonusPickups[n - 4];
                 if (pickup == benzin)
                 {
-                    Fuel(s, L4(3), -8f);
+                    Fuel(s, L4(3), -4f);
                 }
                 else
                 {
-                    Pickup(s, pickup, L4(3), -8f);
+                    Pickup(s, pickup, L4(3), -4f);
                 }
-                Coins(s, L4(2), -6f, 5);
+                Coins(s, L4(2), -4f, 5);
             }
 
             var withFuel = new[] { "os401", "os402", "os408", "os410", "os417", "os419", "os420", "os422a", "os422b" };
             for (int i = 0; i < withFuel.Length; i++)
             {
                 s = Situation(withFuel[i], LaneClass._4);
-                Fuel(s, L4(2 + i % 2), -6f);
-                Pickup(s, letter, L4(3 - i % 2), 0f);
-                Traffic(s, L4(i % 2), 4f, i % 3 == 0 ? copCar : obstacleCar);
+                Fuel(s, L4(2 + i % 2), -2f);
+                Pickup(s, letter, L4(3 - i % 2), 2f);
+                Traffic(s, L4(i % 2), 6f, i % 3 == 0 ? copCar : obstacleCar);
             }
         }
 

@@ -1,5 +1,4 @@
-// Stand-in for the game's ad-network wrapper (no ad network: a rewarded video is always ready and completes when shown;
-// interstitials are counted and logged, one every few game overs).
+// Stand-in for the game's ad-network wrapper (no ad network: rewarded videos always complete; interstitials are counted and logged).
 using UnityEngine;
 using UnityEngine.Events;
 

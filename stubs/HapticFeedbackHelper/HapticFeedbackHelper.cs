@@ -1,4 +1,4 @@
-// Stand-in for the device haptics helper (no device: a light tap is logged).
+// Stand-in for the game's device haptics wrapper (no device: a light tap is logged).
 using UnityEngine;
 
 public static class HapticFeedbackHelper

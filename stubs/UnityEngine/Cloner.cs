@@ -1,4 +1,4 @@
-// Internals of the headless engine stand-in: Object.Instantiate as a deep clone of serialized state.
+// Internals of the Unity stand-in: Object.Instantiate as a deep clone of serialized state.
 // Serialized fields: public or [SerializeField], not [NonSerialized], static, const, readonly or delegates, of
 // serializable types (primitives, enums, strings, Unity Objects, 1-D arrays and List<T> of them, [Serializable]
 // classes/structs, engine value types). Engine components (UnityEngine namespaces) copy all their instance fields.
@@ -9,6 +9,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine.Events;
 
 namespace UnityEngine
@@ -176,7 +177,9 @@ namespace UnityEngine
             if (IsSerializableClass(type))
             {
                 if (value == null) return null;
-                object copy = Activator.CreateInstance(type, true);
+                object copy = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
+                    ? Activator.CreateInstance(type, true)
+                    : RuntimeHelpers.GetUninitializedObject(type);
                 foreach (FieldInfo f in FieldsOf(type))
                 {
                     object v = CopyValue(f.GetValue(value), f.FieldType, map, depth + 1);

@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine's coroutine types: YieldInstruction, Coroutine, WaitForSeconds, WaitForSecondsRealtime,
-// WaitForEndOfFrame, CustomYieldInstruction and AsyncOperation (driven by the Driver's frame loop).
+// Stand-in for UnityEngine's coroutine and yield types (Coroutine, WaitForSeconds, AsyncOperation...), run by the Driver.
 using System.Collections;
 
 namespace UnityEngine

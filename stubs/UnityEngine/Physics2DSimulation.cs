@@ -1,4 +1,4 @@
-// Internals of the headless engine stand-in: the 2D physics step (velocity integration and box overlaps).
+// Internals of the Unity stand-in: the 2D physics step (velocity integration and box overlaps).
 using System;
 using System.Collections.Generic;
 

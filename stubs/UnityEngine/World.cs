@@ -1,5 +1,4 @@
-// Internals of the headless engine stand-in: object registry, scenes, lifecycle messages, Invoke timers,
-// coroutines, deferred Destroy and scene loading. Driven by Driver.
+// Internals of the Unity stand-in: object registry, scenes, lifecycle messages, Invoke, coroutines, deferred Destroy.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -388,8 +387,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void ClearLoads() { s_pendingLoads.Clear(); }
-
         internal static SceneData NewScene(string name)
         {
             return new SceneData { name = name, buildIndex = BuildOrder.IndexOf(name) };
@@ -436,6 +433,12 @@ namespace UnityEngine
             foreach (GameObject go in Objects.ToArray())
             {
                 if (go._transform._parent == null) DestroyNow(go);
+            }
+            // objects made by OnDisable/OnDestroy handlers meanwhile go too, without messages
+            foreach (GameObject go in Objects)
+            {
+                go.destroyed = true;
+                foreach (Component c in go.components) c.destroyed = true;
             }
             Objects.Clear();
             Behaviours.Clear();
