@@ -512,6 +512,8 @@ namespace Host
                 UiKit.Button<USetLanguageButton>(language + "Button", t).targetLanguage = language;
             }
             UiKit.Button<UResetProgressButton>("ResetProgressButton", t);
+            var gdpr = SceneBuilders.Gdpr(t);
+            UiKit.Button("PrivacySettingsButton", t).onClick.AddListener(() => gdpr.DisplaySettings(true));
             UiKit.Button<UActivateSubmenuButton>("BackButton", t).target = ui.mainMenu;
 
             ui.settingsButton.target = settings;

@@ -33,8 +33,13 @@ namespace Host
         {
             GameSceneUI.EnsureLocalization();
             Build.Add<EventSystem>("EventSystem");
+            Gdpr(null);
+        }
 
-            var canvas = UiKit.Go("GDPRCanvas", null);
+        // The consent popups: the start popup in the GDPR scene; the settings also sit in the game's settings submenu.
+        public static UGDPR Gdpr(Transform parent)
+        {
+            var canvas = UiKit.Go("GDPRCanvas", parent);
             var gdpr = canvas.AddComponent<UGDPR>();
 
             var start = UiKit.Go("GDPRPopup", canvas.transform, false);
@@ -58,6 +63,7 @@ namespace Host
             UiKit.Text("GDPRWarningText", warning.transform, "Your privacy settings have changed.");
             gdpr.popupWarning = warning;
             gdpr.closeWarningButton = UiKit.Button("CloseWarningButton", warning.transform);
+            return gdpr;
         }
 
         static Toggle Toggle(string name, Transform parent, string label)
