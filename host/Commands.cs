@@ -24,6 +24,9 @@ namespace Host
         public static void Launch(string prefsPath, int? seed = null)
         {
             Driver.Reset(prefsPath);
+            // The game's own static registers of cars start empty, as in a new app.
+            Car.allCars.Clear();
+            CopCar.allCopCars.Clear();
             if (seed.HasValue)
             {
                 UnityEngine.Random.InitState(seed.Value);

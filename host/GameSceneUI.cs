@@ -74,6 +74,15 @@ namespace Host
             // Buttons the editor wired to UIManager's public handlers.
             ui.resumeButton.onClick.AddListener(manager.DisplayGameUI);
             ui.iapCloseButton.onClick.AddListener(manager.HideIAPPopup);
+
+            // Each fixed label has its localizer, its English text being the id in the localization table.
+            foreach (var label in ui.canvas.GetComponentsInChildren<Text>(true))
+            {
+                if (label.text.Length > 0 && label.GetComponent<UILocalizer>() == null)
+                {
+                    label.gameObject.AddComponent<UILocalizer>().Set("textId", label.text).UpdateUI();
+                }
+            }
         }
 
         // The localization table every UBaseButton reaches in Awake; the language choice lives in PlayerPrefs.
@@ -539,7 +548,7 @@ namespace Host
                 tile.target = car;
                 tile.carImage = tile.GetComponent<Image>();
                 var rect = (RectTransform)tile.transform;
-                tile.GetComponent<Button>().onClick.AddListener(() => shop.SelectCentralAnchor(rect));
+                tile.GetComponent<Button>().onClick.AddListener(() => scroller.Select(rect, false));
             }
 
             shop.currentCarTitle = UiKit.Text("CarTitle", t).gameObject.AddComponent<TextIdLocalizer>();
@@ -549,7 +558,9 @@ namespace Host
             buy.priceText = UiKit.Text("CarPrice", buy.transform);
             shop.buyCarButton = buy;
             shop.selectCarButton = UiKit.Button<USelectCarButton>("SelectButton", t);
+            UiKit.Text("SelectLabel", shop.selectCarButton.transform, "Select");
             shop.likeUsGetCarButton = UiKit.Button<ULikeUsGetCarButton>("LikeUsButton", t);
+            UiKit.Text("LikeUsLabel", shop.likeUsGetCarButton.transform, "Like us to get it");
             UiKit.Button<UActivateSubmenuButton>("BackButton", t).target = ui.mainMenu;
 
             ui.shopButton.target = shop;

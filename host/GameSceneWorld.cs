@@ -50,6 +50,7 @@ namespace Host
             config.missionsEnabled = true;
             config.DEBUG_AlwaysDisplayWord = false;
             config.DEBUG_ForceWordSubmenu = false;
+            config.BoosterInfiniteTime = false;
             config.RemoteSettings = new RemoteSettings
             {
                 RewardedEnabled = true,

@@ -161,9 +161,17 @@ namespace Host
         }
 
         // Traffic: the car drives towards the player on the oncoming lanes (x < 0), along with him on the others.
+        // An overtaking car is ordered to speed up at once, so that it catches up with the player from behind.
         static void Traffic(RaceSituation situation, float x, float y, Car car)
         {
-            Spawner<SelectedCarSpawner>(situation, "Traffic", x, y).cars = new[] { car };
+            var spawner = Spawner<SelectedCarSpawner>(situation, "Traffic", x, y);
+            spawner.cars = new[] { car };
+            if (car.GetComponent<OvertakingCarController>() != null)
+            {
+                var speedUp = spawner.gameObject.AddComponent<SwitchSpeedCommand>();
+                speedUp.targetSpeed = car.GetComponent<CarMotor>().SpeedClass;
+                speedUp.speedSwitchSpeed = SpeedSwitchSpeedClass.Fast;
+            }
         }
 
         static void Pickup(RaceSituation situation, LootItem prefab, float x, float y)

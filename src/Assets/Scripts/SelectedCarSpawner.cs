@@ -7,6 +7,7 @@ namespace PrireRel.Situation
     /// <summary>
     /// Spawns one of the selected traffic cars on the lane nearest to the spawner.
     /// Cars on the left lanes (x &lt; 0) drive towards the player, the others drive along with him.
+    /// The AI commands on the spawner's object are ordered to the car it spawns.
     /// </summary>
     public class SelectedCarSpawner : BaseSpawner
     {
@@ -25,6 +26,11 @@ namespace PrireRel.Situation
             car.RaceSituation = situation;
             car.CarMotor.SetupMovement(this, position.x < 0);
             car.CarController.SetActivated(true);
+
+            foreach (CarCommand command in GetComponents<CarCommand>())
+            {
+                command.OrderCommand(car);
+            }
         }
     }
 }

@@ -84,6 +84,7 @@ public class CarMotor : MonoBehaviour
         _curspeed = Vector2.zero;
         _timeManager = SceneTimeManager.GetInstance;
         _checkSpeedDeltaTime = 0.03f;
+        _prevCheckSpeedTime = 0;
         _targetValueLane = 0;
         _laneHorizontal = 0;
         _straightSpeed = 0;

@@ -38,7 +38,7 @@ public class PatternWorker
         int ind = 0;
         if (_isRand)
         {
-            ind = UnityEngine.Random.Range(0, _situations.Count - 1);
+            ind = UnityEngine.Random.Range(0, _situations.Count);
         }
         rs = _situations[ind];
         _situations.Remove(rs);

@@ -28,7 +28,6 @@ public class LevelGameplayBuilder : GameplayBuilder
     {
         LevelParametersGenerator plg = new LevelParametersGenerator();
         plg.hard2LanesChance = hard2LanesChance;
-        plg.Generate(targetLevel);
         GameConfig gc = UnitySingleton<GameConfig>.GetInstance;
         if (targetLevel < gc.MaxLevelsAnchorLevel)
         {
@@ -38,6 +37,7 @@ public class LevelGameplayBuilder : GameplayBuilder
         {
             plg.maxLevelSize = gc.MaxLevelSizeAfterAnchorLevel;
         }
+        plg.Generate(targetLevel);
         LevelSize = plg.LevelSize;
 
         LevelPatternsGenerator lpg = new LevelPatternsGenerator();

@@ -466,7 +466,24 @@ public class PlayerCar : Car
 
     private void OnNitroStarted()
     {
-        throw new NotSupportedException();
+        CancelInvoke(nameof(RemoveNitroEffects));
+        HasNitroEffects = true;
+
+        foreach (Collider2D c in _myColliders)
+            c.isTrigger = true;
+
+        if (onCarStartImmortal != null)
+            onCarStartImmortal();
+
+        NitroWeather nitroWeather = NitroWeather.GetInstance;
+        nitroWeather.OnNitroStarted();
+
+        CameraSizeScaler sizeScaler = CameraSizeScaler.GetInstance;
+        sizeScaler.cameraSizeScaleSpeed = 0.6f;
+        sizeScaler.globalSizeFactor = 1.3f;
+
+        float timeToManageSpeed = 1;
+        _speedManager.OrderNitro(2.0f, timeToManageSpeed, true);
     }
 
     private void OnNitroEnded()
@@ -565,7 +582,7 @@ public class PlayerCar : Car
     public void TakeBenzin(BenzinTank c)
     {
         _benzin += c.Benzin;
-        _benzin = Mathf.Clamp(_benzin, 0, 100f);
+        _benzin = Mathf.Clamp(_benzin, 0, 10000f);
     }
 
     public int Benzin => (int)_benzin;
