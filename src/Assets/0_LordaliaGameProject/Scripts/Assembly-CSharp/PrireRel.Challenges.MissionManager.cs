@@ -28,7 +28,7 @@ namespace PrireRel.Challenges
             }
             set
             {
-                _playerAccount.CurrentMission.Value = value.Id;
+                _playerAccount.CurrentMission.Value = value?.Id;
                 _currentMission = GetCurrentMissionByStoredId();
             }
         }
@@ -110,7 +110,7 @@ namespace PrireRel.Challenges
 
         private void OnRaceStart()
         {
-            if (currentMission.IsCompleted)
+            if (currentMission == null || currentMission.IsCompleted)
             {
                 return;
             }
@@ -122,7 +122,7 @@ namespace PrireRel.Challenges
         }
         private void OnRaceEnded()
         {
-            currentMission.OnRaceEnded(SessionStatistics.GetOrCreateInstance);
+            currentMission?.OnRaceEnded(SessionStatistics.GetOrCreateInstance);
         }
 
         private void CheckChallenge(SessionStatistics sessionStatistics)
@@ -171,7 +171,7 @@ namespace PrireRel.Challenges
                 {
                     return false;
                 }
-                return currentMission.IsCompleted;
+                return currentMission != null && currentMission.IsCompleted;
             }
         }
 
