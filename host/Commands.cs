@@ -275,10 +275,6 @@ namespace Host
             {
                 rows.Add(Row("LootItem", loot));
             }
-            foreach (var hitch in UnityEngine.Object.FindObjectsOfType<RoadHitch>())
-            {
-                rows.Add(Row("RoadHitch", hitch));
-            }
 
             var output = new StringBuilder();
             foreach (var row in rows)

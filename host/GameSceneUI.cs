@@ -15,9 +15,6 @@ namespace Host
     // missions, letters, tutorial, purchases, localization, event system).
     public static class GameSceneUI
     {
-        // The bonus words the player collects letter by letter (LetterManager.allWords).
-        public static readonly string[] Words = { "RACE", "SPEED", "DRIVER", "HIGHWAY", "CHAMPION" };
-
         const int LetterTiles = 8;
 
         public static void Build()
@@ -27,7 +24,6 @@ namespace Host
             Host.Build.Add<AdsManager>("AdsManager");
             Host.Build.Add<SocialManager>("SocialManager");
             Host.Build.Add<AnalyticsManager>("AnalyticsManager");
-            Host.Build.Add<AudioPlayer>("AudioPlayer");
             BuildSound();
             BuildMissions();
             BuildLetters();
@@ -54,27 +50,6 @@ namespace Host
             BuildTutorial(ui);
             BuildPurchaser(ui);
 
-            var manager = ui.manager;
-            manager.MainMenuRoot = ui.mainMenu;
-            manager.GameplayRoot = ui.gameplay;
-            manager.PauseMenuRoot = ui.pause;
-            manager.VideoPopupRoot = ui.continueGame;
-            manager.WordsPopupRoot = ui.words;
-            manager.MissionCompletedRoot = ui.missionCompleted;
-            manager.GameResultRoot = ui.results;
-            manager.settingsSubmenu = ui.settings;
-            manager.shopSubmenu = ui.shop;
-            manager.iapPopup = ui.iapPopup;
-            manager.receiveCoinsPopup = ui.receiveCoins;
-            manager.wordTaken = ui.wordTaken;
-            manager.missionStartInfo = ui.missionStartInfo;
-            manager.popupRateGame = ui.ratePopup;
-            manager.gameplayUIFader = ui.fader;
-
-            // Buttons the editor wired to UIManager's public handlers.
-            ui.resumeButton.onClick.AddListener(manager.DisplayGameUI);
-            ui.iapCloseButton.onClick.AddListener(manager.HideIAPPopup);
-
             // Each fixed label has its localizer, its English text being the id in the localization table.
             foreach (var label in ui.canvas.GetComponentsInChildren<Text>(true))
             {
@@ -99,23 +74,6 @@ namespace Host
         {
             public UIManager manager;
             public Transform canvas;
-            public UMainMenuSubmenu mainMenu;
-            public UGamePlayRoot gameplay;
-            public UPauseMenuRoot pause;
-            public UContinueGameSubmenu continueGame;
-            public UWordsSubmenu words;
-            public UMissionCompletedSubmenu missionCompleted;
-            public UResultsRoot results;
-            public USettingsSubmenu settings;
-            public UShopSubmenu shop;
-            public UIAPPopup iapPopup;
-            public UReceiveCoinsPopup receiveCoins;
-            public UWordTaken wordTaken;
-            public UMissionStartInfo missionStartInfo;
-            public URatePopup ratePopup;
-            public EasyTween fader;
-            public Button resumeButton;
-            public Button iapCloseButton;
             public IAPButton[] coinButtons;
             public IAPButton removeAdsButton;
             public Button restorePurchasesButton;
@@ -143,29 +101,20 @@ namespace Host
             var sound = Host.Build.Add<SoundManager>("SoundManager");
             var t = sound.transform;
 
-            var music = Host.Build.Go("GameMusic", t);
-            var musicSource = music.AddComponent<AudioSource>();
-            musicSource.clip = new AudioClip { name = "GameMusic" };
-            musicSource.loop = true;
-            sound.gameMusicController = music.AddComponent<AudioSourceController>();
+            sound.gameMusicController = UiKit.Sound("GameMusic", t).gameObject.AddComponent<AudioSourceController>();
 
             sound.hornSounds = new[] { UiKit.Sound("Horn1", t), UiKit.Sound("Horn2", t) };
             sound.buttonSound = UiKit.Sound("ButtonSound", t);
             sound.buyCarAudio = UiKit.Sound("BuyCarSound", t);
             sound.selectCarAudio = UiKit.Sound("SelectCarSound", t);
-            sound.slideAudio = UiKit.Sound("SlideSound", t);
             sound.coinSound = UiKit.Sound("CoinSound", t);
             sound.crashSounds = new[] { UiKit.Sound("Crash1", t), UiKit.Sound("Crash2", t) };
             sound.carSwitchLaneSounds = new[] { UiKit.Sound("SwitchLane1", t), UiKit.Sound("SwitchLane2", t) };
             sound.gameLaunchSound = UiKit.Sound("GameLaunchSound", t);
             sound.carSwitchSound = UiKit.Sound("CarSwitchSound", t);
-            sound.buttonChangeSound = UiKit.Sound("ButtonChangeSound", t);
             sound.letterSound = UiKit.Sound("LetterSound", t);
             sound.fullWordSound = UiKit.Sound("FullWordSound", t);
-            sound.nitroSound = UiKit.Sound("NitroSound", t);
             sound.popupActivateSound = UiKit.Sound("PopupSound", t);
-
-            Host.Build.Add<UISoundManager>("UISoundManager");
         }
 
         // Kept across scene loads: a reloaded scene does not bring a second one.
@@ -178,7 +127,6 @@ namespace Host
             var missions = Host.Build.Add<MissionManager>("MissionManager");
             missions.challengesSource = Host.Build.Data("Challenges.xml");
             missions.onMissionCompleted = new UnityEvent();
-            missions.allChallenges = new List<BaseChallenge>();
         }
 
         static void BuildLetters()
@@ -187,7 +135,8 @@ namespace Host
             {
                 return;
             }
-            Host.Build.Add<LetterManager>("LetterManager").allWords = (string[])Words.Clone();
+            // The bonus words the player collects letter by letter.
+            Host.Build.Add<LetterManager>("LetterManager").allWords = new[] { "RACE", "SPEED", "DRIVER", "HIGHWAY", "CHAMPION" };
         }
 
         static void BuildFader()
@@ -204,17 +153,16 @@ namespace Host
         {
             Transform t;
             var menu = Submenu<UMainMenuSubmenu>("MainMenu", ui.canvas, out t);
-            ui.mainMenu = menu;
+            ui.manager.MainMenuRoot = menu;
 
             var best = UiKit.Text("BestScore", t);
             best.gameObject.AddComponent<UBestScore>().text = best;
             UiKit.Text("Coins", t).gameObject.AddComponent<UCurrentCoins>();
-            var carsUnlocked = UiKit.Text("CarsUnlocked", t).gameObject.AddComponent<UCarsUnlocked>();
+            ui.carsUnlocked = UiKit.Text("CarsUnlocked", t).gameObject.AddComponent<UCarsUnlocked>();
             UiKit.Text("TapToRide", t).gameObject.AddComponent<USwipeTapToRide>();
             UiKit.Text("CrashesToNextAd", t).gameObject.AddComponent<UCrashesToNextAd>();
 
             var start = UiKit.Button<UButtonStartGame>("StartButton", t);
-            start.StartEndlessGame = true;
             start.deactivateCandidates = new GameObject[0];
             menu.startGameButtonGO = start.gameObject;
 
@@ -252,9 +200,7 @@ namespace Host
             UiKit.Button<URateButton>("RateButton", ratePanel.transform);
             UiKit.Button("RateLaterButton", ratePanel.transform).onClick.AddListener(rate.ClosePopup);
             menu.ratePopup = rate;
-            ui.ratePopup = rate;
-
-            ui.carsUnlocked = carsUnlocked;
+            ui.manager.popupRateGame = rate;
         }
 
         static UShareButton Share(string name, Transform parent)
@@ -270,16 +216,9 @@ namespace Host
         {
             Transform t;
             var root = Submenu<UGamePlayRoot>("Gameplay", ui.canvas, out t);
-            ui.gameplay = root;
+            ui.manager.GameplayRoot = root;
 
-            var debug = UiKit.Rect("GameplayDebug", t, false);
-            root.GameplayDebugRoot = debug;
-            var roadBlock = UiKit.Text("DebugRoadBlock", debug);
-            roadBlock.gameObject.AddComponent<UCurrentRoadBlock>().text = roadBlock;
-            UiKit.Text("DebugSituation", debug).gameObject.AddComponent<UCurrentSitationLabel>();
-            var lives = UiKit.Text("DebugLives", debug);
-            lives.gameObject.AddComponent<UPlayerLivesCount>().text = lives;
-            UiKit.Text("DebugAdsRemoved", debug).gameObject.AddComponent<UAdsRemovedTest>();
+            root.GameplayDebugRoot = UiKit.Rect("GameplayDebug", t, false);
 
             // Score panel: open while riding; the endless or the level part shows by game mode.
             var scores = UiKit.Go("ScorePanel", t);
@@ -306,9 +245,7 @@ namespace Host
             var fuel = UiKit.Text("Fuel", t);
             fuel.gameObject.AddComponent<UPlayerBenzin>().text = fuel;
 
-            var levelText = UiKit.Text("LevelTitle", t, "", false);
-            UiKit.Tween(levelText.gameObject);
-            root.levelText = levelText;
+            root.levelText = UiKit.Text("LevelTitle", t, "", false);
 
             UiKit.Button<UPauseGameButton>("PauseButton", t);
 
@@ -345,7 +282,6 @@ namespace Host
             var offerGo = UiKit.Go("RandomBoost", freeBoosters.transform, false);
             var offer = offerGo.AddComponent<UGetRandomBoost>();
             offer.myEasyTween = UiKit.Tween(offerGo);
-            offer.getFreeBoostersRoot = freeBoosters;
             UiKit.Text("BoostOfferText", offerGo.transform, "Watch a video to get a free booster");
             offer.targetBoosterName = UiKit.Text("BoosterName", offerGo.transform);
             offer.targetBoosterImage = UiKit.Image("BoosterImage", offerGo.transform);
@@ -369,11 +305,12 @@ namespace Host
         {
             Transform t;
             var pause = Submenu<UPauseMenuRoot>("PauseMenu", ui.canvas, out t);
-            ui.pause = pause;
+            ui.manager.PauseMenuRoot = pause;
             pause.preDeactivateWidgets = new EasyTween[0];
 
             UiKit.Text("PausedTitle", t, "Paused");
-            ui.resumeButton = UiKit.Button("ResumeButton", t);
+            // Wired in the editor to UIManager's public handler.
+            UiKit.Button("ResumeButton", t).onClick.AddListener(ui.manager.DisplayGameUI);
             var restart = UiKit.Button<UIRestartButton>("RestartButton", t);
             restart.GetComponent<Button>().onClick.AddListener(restart.Restart);
             pause.exitButton = UiKit.Button("ExitButton", t);
@@ -385,7 +322,7 @@ namespace Host
         {
             Transform t;
             var popup = Submenu<UContinueGameSubmenu>("Continue", ui.canvas, out t);
-            ui.continueGame = popup;
+            ui.manager.VideoPopupRoot = popup;
             popup.animatedWidgets = new[] { popup.GetComponent<EasyTween>() };
 
             UiKit.Text("ContinueTitle", t, "Continue?");
@@ -424,7 +361,7 @@ namespace Host
         {
             Transform t;
             var words = Submenu<UWordsSubmenu>("Words", ui.canvas, out t);
-            ui.words = words;
+            ui.manager.WordsPopupRoot = words;
 
             UiKit.Text("WordsTitle", t, "Word collected!");
             words.letters = Letters("WordLetter", t);
@@ -436,7 +373,7 @@ namespace Host
         {
             Transform t;
             var mission = Submenu<UMissionCompletedSubmenu>("MissionCompleted", ui.canvas, out t);
-            ui.missionCompleted = mission;
+            ui.manager.MissionCompletedRoot = mission;
 
             UiKit.Text("MissionCompletedTitle", t, "Mission completed!");
             mission.coinAnimationController = CoinAnimation("MissionCoins", t);
@@ -475,10 +412,9 @@ namespace Host
         {
             Transform t;
             var results = Submenu<UResultsRoot>("Results", ui.canvas, out t);
-            ui.results = results;
+            ui.manager.GameResultRoot = results;
 
-            var levelPassed = UiKit.Text("ResultsLevelText", t, "", false);
-            results.levelPassedText = levelPassed;
+            results.levelPassedText = UiKit.Text("ResultsLevelText", t, "", false);
 
             var scores = UiKit.Go("ResultsScorePanel", t);
             results.scoresUI = new[] { UiKit.Tween(scores) };
@@ -489,8 +425,7 @@ namespace Host
             var best = UiKit.Text("ResultsBestScore", endless.transform);
             best.gameObject.AddComponent<UBestScore>().text = best;
             results.endlessGameUI = new[] { endless };
-            var level = UiKit.Go("ResultsLevel", t);
-            results.levelGameUI = new[] { level };
+            results.levelGameUI = new[] { UiKit.Go("ResultsLevel", t) };
 
             results.crashesToNextAd = UiKit.Text("ResultsCrashesToNextAd", t).gameObject.AddComponent<UCrashesToNextAd>();
 
@@ -501,7 +436,6 @@ namespace Host
             var next = UiKit.Button<URestartGameButton>("NextLevelButton", t);
             next.image = next.GetComponent<Image>();
             next.victorySprite = Host.Build.Sprite;
-            next._resultsRoot = results;
 
             UiKit.Button<UIMainMenuButton>("MainMenuButton", t);
             Share("ShareButton", t);
@@ -513,7 +447,7 @@ namespace Host
         {
             Transform t;
             var settings = Submenu<USettingsSubmenu>("Settings", ui.canvas, out t);
-            ui.settings = settings;
+            ui.manager.settingsSubmenu = settings;
 
             UiKit.Text("SettingsTitle", t, "Settings");
             foreach (AvailableLanguage language in System.Enum.GetValues(typeof(AvailableLanguage)))
@@ -523,7 +457,7 @@ namespace Host
             UiKit.Button<UResetProgressButton>("ResetProgressButton", t);
             var gdpr = SceneBuilders.Gdpr(t);
             UiKit.Button("PrivacySettingsButton", t).onClick.AddListener(() => gdpr.DisplaySettings(true));
-            UiKit.Button<UActivateSubmenuButton>("BackButton", t).target = ui.mainMenu;
+            UiKit.Button<UActivateSubmenuButton>("BackButton", t).target = ui.manager.MainMenuRoot;
 
             ui.settingsButton.target = settings;
         }
@@ -534,15 +468,14 @@ namespace Host
         {
             Transform t;
             var shop = Submenu<UShopSubmenu>("Shop", ui.canvas, out t);
-            ui.shop = shop;
+            ui.manager.shopSubmenu = shop;
 
             var scroller = UiKit.Add<ScrollRectExtended>("CarScroller", t);
             var cars = UiKit.Rect("CarButtons", scroller.transform);
             shop.scroller = scroller;
-            shop.carButtonsParent = cars;
 
             // One tile per player car; a tile clicked is the car centred.
-            foreach (var car in GameSceneWorld.PlayerCarPrefabs)
+            foreach (var car in GameSceneWorldAssets.Get().playerCars)
             {
                 var tile = UiKit.Button<UCarShopView>("Car_" + car.Id, cars);
                 tile.target = car;
@@ -561,7 +494,7 @@ namespace Host
             UiKit.Text("SelectLabel", shop.selectCarButton.transform, "Select");
             shop.likeUsGetCarButton = UiKit.Button<ULikeUsGetCarButton>("LikeUsButton", t);
             UiKit.Text("LikeUsLabel", shop.likeUsGetCarButton.transform, "Like us to get it");
-            UiKit.Button<UActivateSubmenuButton>("BackButton", t).target = ui.mainMenu;
+            UiKit.Button<UActivateSubmenuButton>("BackButton", t).target = ui.manager.MainMenuRoot;
 
             ui.shopButton.target = shop;
             ui.carsUnlocked.shop = cars;
@@ -575,7 +508,7 @@ namespace Host
         {
             Transform t;
             var popup = Submenu<UIAPPopup>("IAPPopup", ui.canvas, out t);
-            ui.iapPopup = popup;
+            ui.manager.iapPopup = popup;
 
             UiKit.Text("IAPTitle", t, "Get more coins");
             ui.coinButtons = new[]
@@ -593,7 +526,8 @@ namespace Host
             restore.gameObject.AddComponent<UHideRestorePurchases>().restorePurchasesButton = restore.gameObject;
             ui.restorePurchasesButton = restore;
 
-            ui.iapCloseButton = UiKit.Button("IAPCloseButton", t);
+            // Wired in the editor to UIManager's public handler.
+            UiKit.Button("IAPCloseButton", t).onClick.AddListener(ui.manager.HideIAPPopup);
         }
 
         static IAPButton Product(string name, string productId, Transform parent)
@@ -607,7 +541,7 @@ namespace Host
         {
             Transform t;
             var popup = Submenu<UReceiveCoinsPopup>("ReceiveCoins", ui.canvas, out t);
-            ui.receiveCoins = popup;
+            ui.manager.receiveCoinsPopup = popup;
 
             UiKit.Text("ReceiveCoinsTitle", t, "You get coins!");
             popup._moneyReceivedText = UiKit.Text("ReceivedCoins", t);
@@ -642,7 +576,7 @@ namespace Host
         {
             var go = UiKit.Go("WordTaken", ui.canvas);
             UiKit.Tween(go);
-            ui.wordTaken = go.AddComponent<UWordTaken>();
+            ui.manager.wordTaken = go.AddComponent<UWordTaken>();
             Letters("TakenLetter", go.transform);
         }
 
@@ -653,14 +587,12 @@ namespace Host
             info.missionInfoTween = UiKit.Tween(panel);
             info.missionTitle = UiKit.Text("MissionTitle", panel.transform);
             info.description = UiKit.Text("MissionDescription", panel.transform);
-            ui.missionStartInfo = info;
+            ui.manager.missionStartInfo = info;
         }
 
         static void BuildOverlays(Parts ui)
         {
-            var fader = UiKit.Image("UIFader", ui.canvas, false);
-            fader.color = new Color(0f, 0f, 0f, 0.5f);
-            ui.fader = UiKit.Tween(fader.gameObject);
+            ui.manager.gameplayUIFader = UiKit.Tween(UiKit.Image("UIFader", ui.canvas, false).gameObject);
         }
 
         static void BuildTutorial(Parts ui)

@@ -15,12 +15,6 @@ namespace Host
         // Where the first player car drives: the right-hand lane of the menu road.
         public static readonly Vector3 PlayerStart = new Vector3(GameSceneWorldAssets.LaneWidth / 2f, 0f, 0f);
 
-        // The player-car prefabs, in shop order (the UI's car views point at them).
-        public static PlayerCar[] PlayerCarPrefabs
-        {
-            get { return GameSceneWorldAssets.Get().playerCars; }
-        }
-
         public static void Build()
         {
             var assets = GameSceneWorldAssets.Get();
@@ -51,12 +45,7 @@ namespace Host
             config.DEBUG_AlwaysDisplayWord = false;
             config.DEBUG_ForceWordSubmenu = false;
             config.BoosterInfiniteTime = false;
-            config.RemoteSettings = new RemoteSettings
-            {
-                RewardedEnabled = true,
-                InterstitialEnabled = true,
-                BannerEnabled = true,
-            };
+            config.RemoteSettings = new RemoteSettings { InterstitialEnabled = true };
         }
 
         // Lanes of 2, 4 and 6 lanes centred on x = 0; x < 0 are the oncoming lanes.
@@ -103,11 +92,6 @@ namespace Host
             };
             content.coinPrefab = assets.coin;
             content.benzinPrefab = assets.benzin;
-            content.letterPrefab = assets.letter;
-            content.magnetPrefab = assets.magnet;
-            content.nitroPrefab = assets.nitro;
-            content.poisonPrefab = assets.poison;
-            content.oilPrefab = assets.oil;
             content.obstacleCars = new Car[] { assets.obstacleCar, assets.slowCar, assets.copCar, assets.overtakingCar, assets.madCar };
             content.crossroadCars = new CrossroadCar[0];
 
@@ -148,7 +132,6 @@ namespace Host
             var cameraGo = HB.Go("Main Camera", rig.transform);
             cameraGo.tag = "MainCamera";
             var camera = cameraGo.AddComponent<Camera>();
-            camera.orthographic = true;
             camera.orthographicSize = 8f;
             rig._camera = camera;
 
@@ -163,7 +146,6 @@ namespace Host
             var animatorController = cameraGo.AddComponent<MainCameraAnimatorController>();
             animatorController._animator = cameraGo.AddComponent<Animator>();
             animatorController.enableForMobile = true;
-            animatorController.enableForTV = true;
 
             cameraGo.AddComponent<CameraShake>();
             cameraGo.AddComponent<CameraSizeScaler>();
@@ -199,8 +181,7 @@ namespace Host
 
         static void BuildAmbience()
         {
-            var finish = HB.Add<LevelFinishRenderer>("Level finish line");
-            finish.gameObject.AddComponent<SpriteRenderer>().sprite = HB.Sprite;
+            HB.Add<LevelFinishRenderer>("Level finish line");
 
             var colors = HB.Add<ColorSchemeManager>("ColorSchemeManager");
             colors.colorSchemes = new[]
@@ -213,12 +194,10 @@ namespace Host
             var day = HB.Add<DayManager>("DayManager");
             day.nightRenderer = HB.Add<SpriteRenderer>("Night", day.transform);
             day.nightRenderer.sprite = HB.Sprite;
-            day._dayState = DayManager.DayState.Day;
 
             var weather = HB.Add<WeatherManager>("WeatherManager");
             weather.rainManager = HB.Add<RainScript2D>("Rain", weather.transform);
             weather.snowManager = HB.Add<RainScript2D>("Snow", weather.transform);
-            weather.CurrentWeatherState = WeatherManager.WeatherState.Sunny;
         }
 
         // Made last of the world: its Awake initialises the road manager, the placed road and the player car.

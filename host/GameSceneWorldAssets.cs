@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using PrireRel;
 using PrireRel.Loot;
 using PrireRel.Perk;
 using PrireRel.Road;
@@ -31,7 +30,6 @@ namespace Host
         public MagnetLoot magnet;
         public Nitro nitro;
         public PoisonItem poison;
-        public Oil oil;
 
         public ObstacleCar obstacleCar;
         public ObstacleCar slowCar;
@@ -208,15 +206,6 @@ namespace Host
 
             letter = LootPrefab<Letter>("Letter");
             letter.letterText = HB.Add<UnityEngine.UI.Text>("Letter label", letter.transform);
-
-            // A road hitch: a "RoadHitch"-tagged trigger on the road.
-            var oilGo = Driver.CreatePrefab("Oil");
-            oilGo.tag = "RoadHitch";
-            var oilArea = oilGo.AddComponent<BoxCollider2D>();
-            oilArea.size = LootSize;
-            oilArea.isTrigger = true;
-            oilGo.AddComponent<SpriteRenderer>().sprite = HB.Sprite;
-            oil = oilGo.AddComponent<Oil>();
         }
 
         // A traffic car: the Car kind first (controllers require it), its motor, its controller, two looks.

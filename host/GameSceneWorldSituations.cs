@@ -156,7 +156,6 @@ namespace Host
         {
             var spawner = HB.Add<T>(name + " " + situation.transform.childCount, situation.transform);
             spawner.transform.localPosition = new Vector3(x, y, 0f);
-            spawner.SpawnChance = 100;
             return spawner;
         }
 

@@ -68,10 +68,8 @@ namespace Host
 
         static Toggle Toggle(string name, Transform parent, string label)
         {
-            var go = UiKit.Go(name, parent);
-            go.AddComponent<Image>().sprite = Build.Sprite;
-            var toggle = go.AddComponent<Toggle>();
-            UiKit.Text(name + "Label", go.transform, label);
+            var toggle = UiKit.Add<Toggle>(name, parent);
+            UiKit.Text(name + "Label", toggle.transform, label);
             return toggle;
         }
 

@@ -56,12 +56,10 @@ namespace Host
             return go.AddComponent<EasyTween>();
         }
 
-        // An AudioSource with a named blank clip on its own object.
+        // An AudioSource on its own object.
         public static AudioSource Sound(string name, Transform parent)
         {
-            var source = Build.Add<AudioSource>(name, parent);
-            source.clip = new AudioClip { name = name };
-            return source;
+            return Build.Add<AudioSource>(name, parent);
         }
     }
 }

@@ -99,11 +99,6 @@ namespace AutoLocalization
         {
             var texts = new Dictionary<string, Dictionary<AvailableLanguage, string>>();
             string[] lines = text.Split('\n');
-            if (lines.Length == 0)
-            {
-                return texts;
-            }
-
             string[] header = lines[0].TrimEnd('\r').TrimStart('\uFEFF').Split('\t');
             var columns = new AvailableLanguage?[header.Length];
             for (int i = 1; i < header.Length; i++)

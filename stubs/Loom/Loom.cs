@@ -11,7 +11,6 @@ public class Loom : MonoBehaviour
         public Action action;
     }
 
-    static readonly object _lock = new object();
     static readonly List<Action> _queued = new List<Action>();
     static readonly List<Delayed> _delayed = new List<Delayed>();
     static Loom _runner;
@@ -24,20 +23,14 @@ public class Loom : MonoBehaviour
     // Runs the action in the next Update of the runner.
     public static void QueueOnMainThread(Action action)
     {
-        lock (_lock)
-        {
-            _queued.Add(action);
-        }
+        _queued.Add(action);
         EnsureRunner();
     }
 
     // Runs the action once delaySeconds of scaled time have passed.
     public static void QueueDelayed(Action action, float delaySeconds)
     {
-        lock (_lock)
-        {
-            _delayed.Add(new Delayed { time = Time.time + delaySeconds, action = action });
-        }
+        _delayed.Add(new Delayed { time = Time.time + delaySeconds, action = action });
         EnsureRunner();
     }
 
@@ -53,11 +46,8 @@ public class Loom : MonoBehaviour
 
     static void Clear()
     {
-        lock (_lock)
-        {
-            _queued.Clear();
-            _delayed.Clear();
-        }
+        _queued.Clear();
+        _delayed.Clear();
         _runner = null;
     }
 
@@ -68,19 +58,15 @@ public class Loom : MonoBehaviour
             return;
         }
 
-        var due = new List<Action>();
-        lock (_lock)
+        var due = new List<Action>(_queued);
+        _queued.Clear();
+        for (int i = 0; i < _delayed.Count; i++)
         {
-            due.AddRange(_queued);
-            _queued.Clear();
-            for (int i = 0; i < _delayed.Count; i++)
+            if (_delayed[i].time <= Time.time + 1e-4f)
             {
-                if (_delayed[i].time <= Time.time + 1e-4f)
-                {
-                    due.Add(_delayed[i].action);
-                    _delayed.RemoveAt(i);
-                    i--;
-                }
+                due.Add(_delayed[i].action);
+                _delayed.RemoveAt(i);
+                i--;
             }
         }
 

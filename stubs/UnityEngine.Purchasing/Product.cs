@@ -16,14 +16,11 @@ namespace UnityEngine.Purchasing
         {
             this.id = id;
             this.storeSpecificId = storeSpecificId;
-            this.type = type;
         }
 
         public string id { get; private set; }
 
         public string storeSpecificId { get; private set; }
-
-        public ProductType type { get; private set; }
 
         // Definitions are the same product when their ids are.
         public override bool Equals(object obj)

@@ -4,22 +4,12 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         [SerializeField]
-        AudioClip _clip;
-        [SerializeField]
         float _volume = 1f;
         [SerializeField]
         float _pitch = 1f;
         [SerializeField]
         bool _mute;
-        [SerializeField]
-        bool _loop;
         bool _playing;
-
-        public AudioClip clip
-        {
-            get { return _clip; }
-            set { _clip = value; }
-        }
 
         public float volume
         {
@@ -39,12 +29,6 @@ namespace UnityEngine
             set { _mute = value; }
         }
 
-        public bool loop
-        {
-            get { return _loop; }
-            set { _loop = value; }
-        }
-
         public bool isPlaying
         {
             get { return _playing; }
@@ -60,16 +44,7 @@ namespace UnityEngine
             _playing = false;
         }
 
-        public void Pause()
-        {
-            _playing = false;
-        }
-
         public void PlayOneShot(AudioClip clip)
-        {
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
         {
         }
     }

@@ -8,7 +8,7 @@ namespace UnityEngine
         public Vector2 size { get; set; } = new Vector2(1f, 1f);
 
         // World box: position + offset * lossyScale, size * |lossyScale|.
-        internal override void GetWorldBox(out Vector2 center, out Vector2 worldSize)
+        internal void GetWorldBox(out Vector2 center, out Vector2 worldSize)
         {
             Vector3 p = transform.position;
             Vector3 s = transform.lossyScale;

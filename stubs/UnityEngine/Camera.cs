@@ -4,8 +4,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         [SerializeField]
-        bool _orthographic = true;
-        [SerializeField]
         float _orthographicSize = 5f;
         [SerializeField]
         int _cullingMask = -1;
@@ -39,12 +37,6 @@ namespace UnityEngine
         static bool IsMain(Camera camera)
         {
             return camera != null && camera.enabled && camera.gameObject.activeInHierarchy && camera.gameObject.tag == "MainCamera";
-        }
-
-        public bool orthographic
-        {
-            get { return _orthographic; }
-            set { _orthographic = value; }
         }
 
         public float orthographicSize

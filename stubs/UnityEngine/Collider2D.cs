@@ -19,20 +19,5 @@ namespace UnityEngine
                 return null;
             }
         }
-
-        public Bounds bounds
-        {
-            get
-            {
-                GetWorldBox(out Vector2 center, out Vector2 size);
-                return new Bounds(new Vector3(center.x, center.y, transform.position.z), new Vector3(size.x, size.y, 0f));
-            }
-        }
-
-        internal virtual void GetWorldBox(out Vector2 center, out Vector2 size)
-        {
-            center = transform.position;
-            size = Vector2.zero;
-        }
     }
 }

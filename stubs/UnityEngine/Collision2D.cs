@@ -4,10 +4,8 @@ namespace UnityEngine
     public struct ContactPoint2D
     {
         internal Vector2 _point;
-        internal Vector2 _normal;
 
         public Vector2 point { get { return _point; } }
-        public Vector2 normal { get { return _normal; } }
     }
 
     public class Collision2D
@@ -26,9 +24,6 @@ namespace UnityEngine
         // The other object's collider; otherCollider is the receiver's own.
         public Collider2D collider { get { return _collider; } }
         public Collider2D otherCollider { get { return _otherCollider; } }
-        public Rigidbody2D rigidbody { get { return _collider.attachedRigidbody; } }
-        public GameObject gameObject { get { return _collider.gameObject; } }
-        public Transform transform { get { return _collider.transform; } }
         public ContactPoint2D[] contacts { get { return _contacts; } }
     }
 }

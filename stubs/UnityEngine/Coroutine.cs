@@ -51,11 +51,9 @@ namespace UnityEngine
 
         public WaitForSecondsRealtime(float time)
         {
-            waitTime = time;
             _until = Time.s_unscaledTime + time;
         }
 
-        public float waitTime { get; set; }
         public override bool keepWaiting { get { return Time.s_unscaledTime < _until; } }
     }
 
@@ -64,7 +62,5 @@ namespace UnityEngine
         internal bool done;
 
         public bool isDone { get { return done; } }
-        public float progress { get { return done ? 1f : 0.9f; } }
-        public bool allowSceneActivation { get; set; } = true;
     }
 }

@@ -31,7 +31,6 @@ namespace UnityEngine
         // build() creates the scene's GameObjects.
         public static void RegisterScene(string name, Action build)
         {
-            if (!World.Builders.ContainsKey(name)) World.BuildOrder.Add(name);
             World.Builders[name] = build;
         }
 
@@ -39,7 +38,7 @@ namespace UnityEngine
         public static void LoadScene(string name)
         {
             if (!World.Builders.ContainsKey(name)) throw new ArgumentException("No scene builder registered for '" + name + "'.");
-            World.Load(World.NewScene(name), LoadSceneMode.Single);
+            World.Load(new SceneData { name = name }, LoadSceneMode.Single);
         }
 
         // An inert template root outside every scene: no lifecycle runs on it or on what is parented under it.

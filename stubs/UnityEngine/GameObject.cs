@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine's GameObject (component container with active state, tag, layer and scene).
 using System;
 using System.Collections.Generic;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -11,10 +10,6 @@ namespace UnityEngine
         internal Transform _transform;
         internal bool _activeSelf = true;
         internal SceneData sceneData;   // meaningful on roots; children belong to their root's scene
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name) : this(name, true)
         {
@@ -36,15 +31,6 @@ namespace UnityEngine
 
         // Active in a live scene (prefab templates are never active in hierarchy).
         public bool activeInHierarchy { get { return !destroyed && ActiveChain && RootScene != World.Prefabs; } }
-
-        public Scene scene
-        {
-            get
-            {
-                SceneData s = RootScene;
-                return s == World.Prefabs ? default(Scene) : new Scene(s);
-            }
-        }
 
         internal bool ActiveChain
         {
@@ -79,10 +65,8 @@ namespace UnityEngine
         {
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                {
-                    if (t != null && !t.IsAbstract && GetComponent(t) == null) AddComponent(t);
-                }
+                Type t = req.m_Type0;
+                if (t != null && !t.IsAbstract && GetComponent(t) == null) AddComponent(t);
             }
             if (typeof(Transform).IsAssignableFrom(componentType))
             {
@@ -127,24 +111,10 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public Component[] GetComponents(Type type)
-        {
-            var list = new List<Component>();
-            foreach (Component c in components)
-            {
-                if (type.IsInstanceOfType(c)) list.Add(c);
-            }
-            return list.ToArray();
-        }
-
-        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
         }
-
-        public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
 
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
@@ -153,8 +123,6 @@ namespace UnityEngine
             return list.Count > 0 ? list[0] : null;
         }
 
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var list = new List<Component>();
@@ -162,15 +130,6 @@ namespace UnityEngine
             T[] result = new T[list.Count];
             for (int i = 0; i < result.Length; i++) result[i] = (T)(object)list[i];
             return result;
-        }
-
-        public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-        {
-            var list = new List<Component>();
-            CollectInChildren(type, includeInactive, list, false);
-            return list.ToArray();
         }
 
         // Depth first, this object first; inactive objects are skipped unless asked for.
@@ -190,22 +149,6 @@ namespace UnityEngine
                 child.gameObject.CollectInChildren(type, includeInactive, list, firstOnly);
                 if (firstOnly && list.Count > 0) return;
             }
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            return (T)(object)GetComponentInParent(typeof(T));
-        }
-
-        public Component GetComponentInParent(Type type)
-        {
-            for (Transform t = _transform; t != null; t = t._parent)
-            {
-                if (!t.gameObject.ActiveChain) continue;
-                Component c = t.gameObject.GetComponent(type);
-                if (c != null) return c;
-            }
-            return null;
         }
     }
 }

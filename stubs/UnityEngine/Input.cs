@@ -7,11 +7,10 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, float> _axes = new Dictionary<string, float>();
         static readonly HashSet<KeyCode> _pressedThisFrame = new HashSet<KeyCode>();
-        static Vector3 _mousePosition;
 
         public static Vector3 mousePosition
         {
-            get { return _mousePosition; }
+            get { return Vector3.zero; }
         }
 
         public static float GetAxis(string axisName)
@@ -20,12 +19,7 @@ namespace UnityEngine
             return _axes.TryGetValue(axisName, out value) ? value : 0f;
         }
 
-        // A key pressed by the driver is down, held and released within the one frame that follows.
-        public static bool GetKey(KeyCode key)
-        {
-            return _pressedThisFrame.Contains(key);
-        }
-
+        // A key pressed by the driver is down and released within the one frame that follows.
         public static bool GetKeyDown(KeyCode key)
         {
             return _pressedThisFrame.Contains(key);
@@ -37,16 +31,6 @@ namespace UnityEngine
         }
 
         public static bool GetMouseButton(int button)
-        {
-            return _pressedThisFrame.Contains(MouseKey(button));
-        }
-
-        public static bool GetMouseButtonDown(int button)
-        {
-            return _pressedThisFrame.Contains(MouseKey(button));
-        }
-
-        public static bool GetMouseButtonUp(int button)
         {
             return _pressedThisFrame.Contains(MouseKey(button));
         }
@@ -75,7 +59,6 @@ namespace UnityEngine
         {
             _axes.Clear();
             _pressedThisFrame.Clear();
-            _mousePosition = Vector3.zero;
         }
     }
 }

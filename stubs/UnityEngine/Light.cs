@@ -5,19 +5,11 @@ namespace UnityEngine
     {
         [SerializeField]
         float _intensity = 1f;
-        [SerializeField]
-        Color _color = Color.white;
 
         public float intensity
         {
             get { return _intensity; }
             set { _intensity = value; }
-        }
-
-        public Color color
-        {
-            get { return _color; }
-            set { _color = value; }
         }
     }
 }

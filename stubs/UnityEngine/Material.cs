@@ -21,12 +21,6 @@ namespace UnityEngine
             this.name = name;
         }
 
-        public Color color
-        {
-            get { return GetColor("_Color"); }
-            set { SetColor("_Color", value); }
-        }
-
         // A property never set reads as white.
         public Color GetColor(string name)
         {

@@ -92,24 +92,6 @@ namespace UnityEngine
             }
         }
 
-        public bool IsInvoking()
-        {
-            foreach (World.InvokeTimer t in World.Invokes)
-            {
-                if (t.owner == (object)this && !t.cancelled) return true;
-            }
-            return false;
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            foreach (World.InvokeTimer t in World.Invokes)
-            {
-                if (t.owner == (object)this && !t.cancelled && t.name == methodName) return true;
-            }
-            return false;
-        }
-
         // Runs at once up to the first yield; refused on an inactive object.
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -127,19 +109,6 @@ namespace UnityEngine
             World.Coroutines.Add(c);
             World.Advance(c);
             return c;
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && routine.owner == this) routine.done = true;
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in World.Coroutines)
-            {
-                if (c.owner == (object)this && c.routine == routine) c.done = true;
-            }
         }
 
         public void StopAllCoroutines()

@@ -85,7 +85,6 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T), false); }
         public static T FindObjectOfType<T>(bool includeInactive) where T : Object { return (T)FindObjectOfType(typeof(T), includeInactive); }
-        public static Object FindObjectOfType(Type type) { return FindObjectOfType(type, false); }
 
         public static Object FindObjectOfType(Type type, bool includeInactive)
         {
@@ -100,16 +99,6 @@ namespace UnityEngine
             List<Object> found = World.FindObjects(typeof(T), includeInactive, false);
             T[] result = new T[found.Count];
             for (int i = 0; i < result.Length; i++) result[i] = (T)found[i];
-            return result;
-        }
-
-        public static Object[] FindObjectsOfType(Type type) { return FindObjectsOfType(type, false); }
-
-        public static Object[] FindObjectsOfType(Type type, bool includeInactive)
-        {
-            List<Object> found = World.FindObjects(type, includeInactive, false);
-            Object[] result = (Object[])Array.CreateInstance(type, found.Count);
-            for (int i = 0; i < result.Length; i++) result[i] = found[i];
             return result;
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's ParticleSystem (no particles: play state, emission flag and colour are stored).
+// Stand-in for UnityEngine's ParticleSystem (no particles: emission flag and colour are stored).
 namespace UnityEngine
 {
     public class ParticleSystem : Component
@@ -7,13 +7,6 @@ namespace UnityEngine
         bool _emissionEnabled = true;
         [SerializeField]
         Color _startColor = Color.white;
-        bool _playing;
-        int _emitted;
-
-        public bool isPlaying
-        {
-            get { return _playing; }
-        }
 
         public EmissionModule emission
         {
@@ -28,17 +21,14 @@ namespace UnityEngine
 
         public void Play()
         {
-            _playing = true;
         }
 
         public void Stop()
         {
-            _playing = false;
         }
 
         public void Emit(int count)
         {
-            _emitted += count;
         }
 
         // A handle on its system: setting a field through a copy changes the system, as in Unity.

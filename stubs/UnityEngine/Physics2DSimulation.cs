@@ -40,7 +40,7 @@ namespace UnityEngine
             Array.Sort(order, (p, q) => minX[p] != minX[q] ? minX[p].CompareTo(minX[q]) : p.CompareTo(q));
 
             var touching = new HashSet<(int, int)>();
-            var entered = new List<(BoxCollider2D, BoxCollider2D, Vector2, Vector2)>();
+            var entered = new List<(BoxCollider2D, BoxCollider2D, Vector2)>();
             for (int oi = 0; oi < count; oi++)
             {
                 int i = order[oi];
@@ -63,16 +63,12 @@ namespace UnityEngine
                     float bottom = Math.Max(centers[i].y - sizes[i].y / 2f, centers[j].y - sizes[j].y / 2f);
                     float top = Math.Min(centers[i].y + sizes[i].y / 2f, centers[j].y + sizes[j].y / 2f);
                     var point = new Vector2((left + right) / 2f, (bottom + top) / 2f);
-                    // normal for i, pointing from j toward i along the axis of least penetration
-                    Vector2 normal = overlapX < overlapY
-                        ? new Vector2(centers[i].x >= centers[j].x ? 1f : -1f, 0f)
-                        : new Vector2(0f, centers[i].y >= centers[j].y ? 1f : -1f);
-                    entered.Add((colliders[i], colliders[j], point, normal));
+                    entered.Add((colliders[i], colliders[j], point));
                 }
             }
             s_touching = touching;
 
-            foreach (var (a, b, point, normal) in entered)
+            foreach (var (a, b, point) in entered)
             {
                 if (a.isTrigger || b.isTrigger)
                 {
@@ -81,8 +77,8 @@ namespace UnityEngine
                 }
                 else
                 {
-                    Deliver(a, "OnCollisionEnter2D", new Collision2D(b, a, new ContactPoint2D { _point = point, _normal = normal }));
-                    Deliver(b, "OnCollisionEnter2D", new Collision2D(a, b, new ContactPoint2D { _point = point, _normal = -normal }));
+                    Deliver(a, "OnCollisionEnter2D", new Collision2D(b, a, new ContactPoint2D { _point = point }));
+                    Deliver(b, "OnCollisionEnter2D", new Collision2D(a, b, new ContactPoint2D { _point = point }));
                 }
             }
         }

@@ -8,7 +8,7 @@ namespace UnityEngine
 {
     public class PlayerPrefs
     {
-        // Line format: escaped key, TAB, type letter (i, f or s), TAB, escaped value.
+        // Line format: escaped key, TAB, type letter (i or s), TAB, escaped value.
         // Escapes: \\ for a backslash, \t for a tab, \n for a line feed, \r for a carriage return.
         const string DefaultFile = "PlayerPrefs.txt";
 
@@ -28,21 +28,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value)
         {
             Set(key, 'i', value.ToString(CultureInfo.InvariantCulture));
-        }
-
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            string text;
-            if (TryGet(key, 'f', out text))
-            {
-                return float.Parse(text, CultureInfo.InvariantCulture);
-            }
-            return defaultValue;
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            Set(key, 'f', value.ToString("R", CultureInfo.InvariantCulture));
         }
 
         public static string GetString(string key, string defaultValue = "")
@@ -79,12 +64,6 @@ namespace UnityEngine
         {
             EnsureLoaded();
             _values.Clear();
-            Write();
-        }
-
-        public static void Save()
-        {
-            EnsureLoaded();
             Write();
         }
 

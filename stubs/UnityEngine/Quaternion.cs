@@ -1,10 +1,9 @@
 // Stand-in for UnityEngine's Quaternion (rotation value type; Euler order Z, then X, then Y).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
-    public struct Quaternion : IEquatable<Quaternion>
+    public struct Quaternion
     {
         public float x;
         public float y;
@@ -23,11 +22,8 @@ namespace UnityEngine
 
         public Vector3 eulerAngles
         {
-            get { return ToEuler(this); }
             set { this = Euler(value); }
         }
-
-        public Quaternion normalized { get { return Normalize(this); } }
 
         public static Quaternion Euler(float x, float y, float z)
         {
@@ -87,23 +83,6 @@ namespace UnityEngine
                 a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
         }
 
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            float d = Dot(a, b);
-            if (d < 0f)
-            {
-                b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-                d = -d;
-            }
-            if (d > 0.9995f) return Lerp(a, b, t);
-            double theta = Math.Acos(d);
-            double sin = Math.Sin(theta);
-            float wa = (float)(Math.Sin((1 - t) * theta) / sin);
-            float wb = (float)(Math.Sin(t * theta) / sin);
-            return new Quaternion(wa * a.x + wb * b.x, wa * a.y + wb * b.y, wa * a.z + wb * b.z, wa * a.w + wb * b.w);
-        }
-
         public static Quaternion operator *(Quaternion a, Quaternion b)
         {
             return new Quaternion(
@@ -125,64 +104,12 @@ namespace UnityEngine
                 2f * (xz - wy) * v.x + 2f * (yz + wx) * v.y + (1f - 2f * (xx + yy)) * v.z);
         }
 
-        public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 1f - 1E-06f; }
-        public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
-
         // A zero quaternion (default) counts as identity.
         internal static Quaternion Normalize(Quaternion q)
         {
             float n = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
             if (n < 1E-06f) return identity;
             return new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
-        }
-
-        static Vector3 ToEuler(Quaternion q)
-        {
-            q = Normalize(q);
-            // Matrix of R = Ry * Rx * Rz; m12 = -sin(x), m02/m22 give y, m10/m11 give z.
-            double m00 = 1 - 2 * (q.y * q.y + q.z * q.z);
-            double m02 = 2 * (q.x * q.z + q.w * q.y);
-            double m10 = 2 * (q.x * q.y + q.w * q.z);
-            double m11 = 1 - 2 * (q.x * q.x + q.z * q.z);
-            double m12 = 2 * (q.y * q.z - q.w * q.x);
-            double m20 = 2 * (q.x * q.z - q.w * q.y);
-            double m22 = 1 - 2 * (q.x * q.x + q.y * q.y);
-            double ex, ey, ez;
-            double sx = Math.Clamp(-m12, -1.0, 1.0);
-            ex = Math.Asin(sx);
-            if (Math.Abs(sx) < 0.9999999)
-            {
-                ey = Math.Atan2(m02, m22);
-                ez = Math.Atan2(m10, m11);
-            }
-            else
-            {
-                ey = Math.Atan2(-m20, m00);
-                ez = 0;
-            }
-            return new Vector3(Deg360(ex), Deg360(ey), Deg360(ez));
-        }
-
-        static float Deg360(double radians)
-        {
-            double d = radians * 180.0 / Math.PI;
-            d %= 360.0;
-            if (d < 0) d += 360.0;
-            float f = (float)d;
-            return f >= 360f ? 0f : f;
-        }
-
-        public bool Equals(Quaternion other)
-        {
-            return x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w);
-        }
-
-        public override bool Equals(object other) { return other is Quaternion q && Equals(q); }
-        public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F5}, {1:F5}, {2:F5}, {3:F5})", x, y, z, w);
         }
     }
 }

@@ -50,10 +50,6 @@ namespace UnityEngine
                 }
                 return _sharedMaterial;
             }
-            set
-            {
-                sharedMaterial = value;
-            }
         }
 
         public int sortingOrder

@@ -3,7 +3,6 @@ namespace UnityEngine
 {
     public class Sprite : Object
     {
-        Texture2D _texture;
         Rect _rect;
         Vector2 _pivot;
         float _pixelsPerUnit;
@@ -16,32 +15,10 @@ namespace UnityEngine
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
         {
             var sprite = new Sprite();
-            sprite._texture = texture;
             sprite._rect = rect;
             sprite._pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height);
             sprite._pixelsPerUnit = pixelsPerUnit;
             return sprite;
-        }
-
-        public Texture2D texture
-        {
-            get { return _texture; }
-        }
-
-        public Rect rect
-        {
-            get { return _rect; }
-        }
-
-        // In pixels from the rect's bottom-left corner.
-        public Vector2 pivot
-        {
-            get { return _pivot; }
-        }
-
-        public float pixelsPerUnit
-        {
-            get { return _pixelsPerUnit; }
         }
 
         // In local units around the pivot.

@@ -5,10 +5,6 @@ namespace UnityEngine
     {
         readonly string _text;
 
-        public TextAsset() : this(string.Empty)
-        {
-        }
-
         public TextAsset(string text)
         {
             _text = text ?? string.Empty;

@@ -15,7 +15,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get { return s_unscaledDeltaTime; } }
         public static float smoothDeltaTime { get { return s_deltaTime; } }
         public static float time { get { return (float)s_time; } }
-        public static float unscaledTime { get { return (float)s_unscaledTime; } }
         public static float realtimeSinceStartup { get { return (float)s_unscaledTime; } }
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }

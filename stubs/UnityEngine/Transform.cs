@@ -34,18 +34,11 @@ namespace UnityEngine
         }
 
         public int childCount { get { return _children.Count; } }
-        public Transform GetChild(int index) { return _children[index]; }
 
         public Vector3 localPosition
         {
             get { return _localPosition; }
             set { _localPosition = value; }
-        }
-
-        public Quaternion localRotation
-        {
-            get { return _localRotation; }
-            set { _localRotation = Quaternion.Normalize(value); }
         }
 
         public Vector3 localScale
@@ -75,18 +68,6 @@ namespace UnityEngine
             }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get { return _localRotation.eulerAngles; }
-            set { _localRotation = Quaternion.Euler(value); }
-        }
-
         public Vector3 lossyScale
         {
             get
@@ -96,10 +77,6 @@ namespace UnityEngine
                 return s;
             }
         }
-
-        public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
 
         public Vector3 TransformPoint(Vector3 position)
         {
@@ -118,16 +95,11 @@ namespace UnityEngine
             return Divide(p, _localScale);
         }
 
-        public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
-        public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
-
         // Self space: moves along the object's own axes (scale ignored).
         public void Translate(Vector3 translation) { position += rotation * translation; }
-        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 
         // Self space.
         public void Rotate(Vector3 eulers) { _localRotation = Quaternion.Normalize(_localRotation * Quaternion.Euler(eulers)); }
-        public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle)); }
 
         public void SetParent(Transform p) { SetParent(p, true); }
 
@@ -161,26 +133,6 @@ namespace UnityEngine
                 _localScale = p == null ? ws : Divide(ws, p.lossyScale);
             }
             World.ActiveChanged(go, wasActive);
-        }
-
-        public Transform Find(string n)
-        {
-            Transform current = this;
-            foreach (string part in n.Split('/'))
-            {
-                Transform next = null;
-                foreach (Transform c in current._children)
-                {
-                    if (c.name == part)
-                    {
-                        next = c;
-                        break;
-                    }
-                }
-                if (next == null) return null;
-                current = next;
-            }
-            return current;
         }
 
         public IEnumerator GetEnumerator() { return _children.ToArray().GetEnumerator(); }

@@ -10,7 +10,6 @@ namespace UnityEngine
     internal sealed class SceneData
     {
         public string name;
-        public int buildIndex = -1;
         public bool isLoaded;
     }
 
@@ -34,7 +33,6 @@ namespace UnityEngine
 
         sealed class PendingLoad
         {
-            public string name;
             public LoadSceneMode mode;
             public AsyncOperation operation;   // null for SceneManager.LoadScene
             public SceneData scene;
@@ -53,7 +51,6 @@ namespace UnityEngine
         static readonly List<PendingLoad> s_pendingLoads = new List<PendingLoad>();
 
         internal static readonly Dictionary<string, Action> Builders = new Dictionary<string, Action>();
-        internal static readonly List<string> BuildOrder = new List<string>();
 
         internal static readonly SceneData Prefabs = new SceneData { name = "" };
         internal static SceneData DontDestroy = new SceneData { name = "DontDestroyOnLoad", isLoaded = true };
@@ -357,8 +354,8 @@ namespace UnityEngine
                 Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings.");
                 return null;
             }
-            var scene = new SceneData { name = name, buildIndex = BuildOrder.IndexOf(name) };
-            s_pendingLoads.Add(new PendingLoad { name = name, mode = mode, operation = operation, scene = scene, frame = Time.frameCount, inFrame = InFrame });
+            var scene = new SceneData { name = name };
+            s_pendingLoads.Add(new PendingLoad { mode = mode, operation = operation, scene = scene, frame = Time.frameCount, inFrame = InFrame });
             return scene;
         }
 
@@ -366,7 +363,7 @@ namespace UnityEngine
         {
             foreach (PendingLoad p in s_pendingLoads)
             {
-                if (p.name == name) return p.scene;
+                if (p.scene.name == name) return p.scene;
             }
             return null;
         }
@@ -380,16 +377,11 @@ namespace UnityEngine
                 bool due = frameStart
                     ? p.frame < Time.frameCount || !p.inFrame
                     : p.operation == null && p.frame == Time.frameCount;
-                if (!due || (p.operation != null && !p.operation.allowSceneActivation)) continue;
+                if (!due) continue;
                 s_pendingLoads.Remove(p);
                 Load(p.scene, p.mode);
                 if (p.operation != null) p.operation.done = true;
             }
-        }
-
-        internal static SceneData NewScene(string name)
-        {
-            return new SceneData { name = name, buildIndex = BuildOrder.IndexOf(name) };
         }
 
         internal static void Load(SceneData scene, LoadSceneMode mode)
@@ -403,7 +395,6 @@ namespace UnityEngine
                 foreach (SceneData s in Loaded) s.isLoaded = false;
                 Loaded.Clear();
                 Objects.RemoveAll(o => o.destroyed);
-                Active = scene;
             }
             scene.isLoaded = true;
             Loaded.Add(scene);

@@ -37,10 +37,6 @@ namespace UnityEngine.EventSystems
                 }
                 return _current;
             }
-            set
-            {
-                _current = value;
-            }
         }
 
         public GameObject currentSelectedGameObject

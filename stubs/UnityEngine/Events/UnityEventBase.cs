@@ -22,11 +22,6 @@ namespace UnityEngine.Events
             }
         }
 
-        public void RemoveAllListeners()
-        {
-            Calls.Clear();
-        }
-
         internal void AddCall(Delegate call)
         {
             if (call != null)

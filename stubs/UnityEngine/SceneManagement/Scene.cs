@@ -12,7 +12,5 @@ namespace UnityEngine.SceneManagement
 
         public string name { get { return data == null ? null : data.name; } }
         public bool isLoaded { get { return data != null && data.isLoaded; } }
-        public int buildIndex { get { return data == null ? -1 : data.buildIndex; } }
-        public bool IsValid() { return data != null; }
     }
 }

@@ -11,15 +11,7 @@ namespace UnityEngine.UI
 
         public ButtonClickedEvent onClick
         {
-            get
-            {
-                if (_onClick == null)
-                {
-                    _onClick = new ButtonClickedEvent();
-                }
-                return _onClick;
-            }
-            set { _onClick = value; }
+            get { return _onClick; }
         }
 
         [Serializable]

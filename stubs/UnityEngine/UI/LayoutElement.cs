@@ -13,13 +13,11 @@ namespace UnityEngine.UI
         public virtual float minWidth
         {
             get { return _minWidth; }
-            set { _minWidth = value; }
         }
 
         public virtual float minHeight
         {
             get { return _minHeight; }
-            set { _minHeight = value; }
         }
     }
 }

@@ -13,15 +13,7 @@ namespace UnityEngine.UI
 
         public ToggleEvent onValueChanged
         {
-            get
-            {
-                if (_onValueChanged == null)
-                {
-                    _onValueChanged = new ToggleEvent();
-                }
-                return _onValueChanged;
-            }
-            set { _onValueChanged = value; }
+            get { return _onValueChanged; }
         }
 
         // Setting a new value fires onValueChanged with it.

@@ -73,7 +73,6 @@ namespace PrireRel.Account
             _displayVisualEffects = new StoredBoolValue("DisplayVisualEffects", _dataStorage, true);
 
             IsControlSwipe.onValueChanged += OnSwipeControlChanged;
-            _displayVisualEffects.onValueChanged += OnDisplayVisualEffectsChanged;
 
             DRewardManager = new DRewardManager(_dataStorage);
         }
@@ -91,18 +90,9 @@ namespace PrireRel.Account
             }
         }
 
-        private void OnDisplayVisualEffectsChanged()
-        {
-            if (onDisplayVisualEffectsChanged != null)
-            {
-                onDisplayVisualEffectsChanged();
-            }
-        }
-
         public bool displayVisualEffects
         {
             get { return _displayVisualEffects.Value; }
-            set { _displayVisualEffects.Value = value; }
         }
 
         #region Coins and cars
@@ -156,33 +146,23 @@ namespace PrireRel.Account
         public void SubmitBestScore(int score, float delay)
         {
             BestScore.Value = score;
-            StartCoroutine(SubmitScoreCoroutine(score, delay));
+            StartCoroutine(SubmitCoroutine(socialManager => socialManager.SubmitScore(score), delay));
         }
 
         public void SubmitBestLevel(float delay)
         {
-            StartCoroutine(SubmitLevelCoroutine(CurrentLevel.Value, delay));
+            int level = CurrentLevel.Value;
+            StartCoroutine(SubmitCoroutine(socialManager => socialManager.SubmitLevel(level), delay));
         }
 
-        private IEnumerator SubmitScoreCoroutine(int score, float delay)
+        private IEnumerator SubmitCoroutine(Action<SocialManager> submit, float delay)
         {
             yield return new WaitForSecondsRealtime(delay);
 
             SocialManager socialManager = SocialManager.GetInstance;
             if (socialManager != null)
             {
-                socialManager.SubmitScore(score);
-            }
-        }
-
-        private IEnumerator SubmitLevelCoroutine(int level, float delay)
-        {
-            yield return new WaitForSecondsRealtime(delay);
-
-            SocialManager socialManager = SocialManager.GetInstance;
-            if (socialManager != null)
-            {
-                socialManager.SubmitLevel(level);
+                submit(socialManager);
             }
         }
         #endregion

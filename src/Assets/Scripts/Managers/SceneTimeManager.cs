@@ -9,13 +9,9 @@ using UnityEngine;
 /// </summary>
 public class SceneTimeManager : UnitySingleton<SceneTimeManager>
 {
-    private bool _isPause;
     private bool _pauseAsserted;
 
-    public bool IsPause
-    {
-        get { return _isPause; }
-    }
+    public bool IsPause { get; private set; }
 
     /// <summary>
     /// Scene time in seconds, not counting pauses.
@@ -24,22 +20,22 @@ public class SceneTimeManager : UnitySingleton<SceneTimeManager>
 
     public void SetPause(bool pause)
     {
-        _isPause = pause;
+        IsPause = pause;
         _pauseAsserted = pause;
     }
 
     private void FixedUpdate()
     {
-        if (_isPause && !_pauseAsserted)
+        if (IsPause && !_pauseAsserted)
         {
-            _isPause = false;
+            IsPause = false;
         }
         _pauseAsserted = false;
     }
 
     private void Update()
     {
-        if (!_isPause)
+        if (!IsPause)
         {
             SceneTime += Time.deltaTime;
         }

@@ -21,10 +21,7 @@ public class TutorialController : MonoBehaviour
     private void OnPlayerSwitchedLane(int direction)
     {
         _playerCar.RemoveSwitchLaneAction(OnPlayerSwitchedLane);
-
-        Action<int> onPerformed = _onPerformed;
-        _onPerformed = null;
-        onPerformed(direction);
+        _onPerformed(direction);
     }
 
     public void Hide()

@@ -110,20 +110,15 @@ public abstract class UISubmenu : MonoBehaviour
 
     protected virtual void PlayOpenAnimations()
     {
-        for (int i = 0; i < widgets.Length; i++)
-        {
-            EasyTween w = widgets[i];
-
-            if (!w.gameObject.activeInHierarchy) continue;
-
-            if (!w.IsObjectOpened())
-            {
-                w.OpenCloseObjectAnimation();
-            }
-        }
+        SetWidgetsOpened(true);
     }
 
     protected virtual void PlayHideAnimation()
+    {
+        SetWidgetsOpened(false);
+    }
+
+    private void SetWidgetsOpened(bool opened)
     {
         for (int i = 0; i < widgets.Length; i++)
         {
@@ -131,7 +126,7 @@ public abstract class UISubmenu : MonoBehaviour
 
             if (!w.gameObject.activeInHierarchy) continue;
 
-            if (w.IsObjectOpened())
+            if (w.IsObjectOpened() != opened)
             {
                 w.OpenCloseObjectAnimation();
             }
