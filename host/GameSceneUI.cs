@@ -181,9 +181,7 @@ namespace Host
             Share("ShareButton", t);
             UiKit.Button<UShowIAPPopup>("GetCoinsButton", t);
 
-            var noAds = UiKit.Button("NoAdsButton", t).gameObject;
-            noAds.AddComponent<IAPButton>().productId = RemoveAdsProduct;
-            ui.noAdsRemover = noAds.AddComponent<URemoveAds>();
+            ui.noAdsRemover = Product("NoAdsButton", RemoveAdsProduct, t).gameObject.AddComponent<URemoveAds>();
 
             var daily = UiKit.Add<UDRewardButton>("DailyReward", t);
             daily.DEBUG_ForceAvailable = false;
