@@ -188,7 +188,7 @@ namespace Game.Tests
             Do("tap ShopButton", "tap Car_sport", "wait 0.1", "tap BuyButton", "tap BackButton", "wait 1");
             Assert.True(PlayerPrefs.HasKey("_gameLaunchAmount"));
 
-            Do("tap SettingsButton", "tap ResetProgressButton", "wait 0.1");
+            Do("tap SettingsButton", "tap ResetProgressButton", "tap BackButton", "wait 2");
 
             Assert.Equal(0, Account.CoinsTotal.Value);
             Assert.Equal(0, Account.BestScore.Value);
@@ -197,6 +197,10 @@ namespace Game.Tests
             Assert.False(PlayerPrefs.HasKey("CarPurchased_sport"));
             Assert.False(PlayerPrefs.HasKey("_gameLaunchAmount"));
             Assert.True(Account.GDPR_Accepted.Value);
+            // The starting car is back at once, in the menu and for the next ride.
+            Assert.Equal("classic", WorldManager.GetInstance.CurrentPlayerCar.Id);
+            Do("tap StartButton", "wait 1");
+            Assert.Equal("classic", WorldManager.GetInstance.CurrentPlayerCar.Id);
         }
 
         // ---- Rate, share, leaderboard, notifications ----

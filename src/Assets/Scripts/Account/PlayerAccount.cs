@@ -192,11 +192,19 @@ namespace PrireRel.Account
             CurrentWordLettersOpened.Reset();
             CurrentWord.Reset();
             CurrentMission.Reset();
+
+            // The starting car comes back through the game's own car switch, as the shop makes it.
+            PlayerCarsContentStorage carsStorage = PrefabSingleton<PlayerCarsContentStorage>.GetInstance;
+            WorldManager worldManager = WorldManager.GetInstance;
+            if (carsStorage != null && worldManager != null && worldManager.PlayerCarPrefab != carsStorage.GetFirstPlayerCarPrefab())
+            {
+                PrefabSingleton<MainCameraController>.GetInstance.OnPlayerCarSwitch();
+                worldManager.SpawnNewPlayerCar(carsStorage.GetFirstPlayerCarPrefab());
+            }
             CurrentPlayerCarName.Reset();
             SwipeTutorialPerformed.Reset();
             TapTutorialPerformed.Reset();
 
-            PlayerCarsContentStorage carsStorage = PrefabSingleton<PlayerCarsContentStorage>.GetInstance;
             if (carsStorage != null)
             {
                 foreach (PlayerCar car in carsStorage.playerCarPrefabs)
