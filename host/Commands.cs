@@ -144,7 +144,9 @@ namespace Host
             {
                 return Error("unknown key '" + name + "'");
             }
+            // Down in one frame, up in the next, as on a device.
             Driver.PressKey(key);
+            Driver.Frame();
             Driver.Frame();
             return string.Empty;
         }

@@ -101,7 +101,7 @@ namespace UnityEngine
         // Input.GetAxis(axis) returns value until changed.
         public static void SetAxis(string axis, float value) { Input.SetAxisValue(axis, value); }
 
-        // GetKeyDown and GetKeyUp(key) are true during the next frame only.
+        // GetKeyDown(key) is true during the next frame, GetKeyUp(key) during the one after.
         public static void PressKey(KeyCode key) { Input.PressKey(key); }
     }
 }

@@ -6,7 +6,8 @@ namespace UnityEngine
     public static class Input
     {
         static readonly Dictionary<string, float> _axes = new Dictionary<string, float>();
-        static readonly HashSet<KeyCode> _pressedThisFrame = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> _downThisFrame = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> _upThisFrame = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition
         {
@@ -19,20 +20,20 @@ namespace UnityEngine
             return _axes.TryGetValue(axisName, out value) ? value : 0f;
         }
 
-        // A key pressed by the driver is down and released within the one frame that follows.
+        // A key pressed by the driver is down in the frame that follows and released in the next one.
         public static bool GetKeyDown(KeyCode key)
         {
-            return _pressedThisFrame.Contains(key);
+            return _downThisFrame.Contains(key);
         }
 
         public static bool GetKeyUp(KeyCode key)
         {
-            return _pressedThisFrame.Contains(key);
+            return _upThisFrame.Contains(key);
         }
 
         public static bool GetMouseButton(int button)
         {
-            return _pressedThisFrame.Contains(MouseKey(button));
+            return _downThisFrame.Contains(MouseKey(button));
         }
 
         static KeyCode MouseKey(int button)
@@ -47,18 +48,21 @@ namespace UnityEngine
 
         internal static void PressKey(KeyCode key)
         {
-            _pressedThisFrame.Add(key);
+            _downThisFrame.Add(key);
         }
 
         internal static void EndFrame()
         {
-            _pressedThisFrame.Clear();
+            _upThisFrame.Clear();
+            _upThisFrame.UnionWith(_downThisFrame);
+            _downThisFrame.Clear();
         }
 
         internal static void ResetState()
         {
             _axes.Clear();
-            _pressedThisFrame.Clear();
+            _downThisFrame.Clear();
+            _upThisFrame.Clear();
         }
     }
 }

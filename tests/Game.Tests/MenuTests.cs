@@ -107,8 +107,13 @@ namespace Game.Tests
         public void TheBackKeyRunsTheShownSubmenusBackAction()
         {
             LaunchToMenu();
-            Do("tap SettingsButton", "wait 0.1", "key Escape", "wait 0.1");
+            // The privacy popup closes too, its unsaved toggle dropped.
+            Do("tap SettingsButton", "tap PrivacySettingsButton", "tap InterestBasedAdsToggle", "key Escape", "wait 0.1");
             Assert.Contains("[MainMenu]", Screen());
+            Do("tap SettingsButton");
+            Assert.DoesNotContain("GDPRSettingsTitle:", Screen());
+            Assert.True(Object.FindObjectOfType<UGDPR>().toggleInterestBasedAds.isOn);
+            Do("tap BackButton");
             Do("tap ShopButton", "wait 0.1", "key Escape", "wait 0.1");
             Assert.Contains("[MainMenu]", Screen());
             Do("tap GetCoinsButton", "wait 0.1", "key Escape", "wait 0.1");
