@@ -143,7 +143,24 @@ namespace Host
             var block = go.AddComponent<T>();
             block.lanesCount = lanes;
             block.RoadZoneOwner = zone;
+            ColorView<ColorLaneView>(go.transform, "Lane marks", ref _laneMaterial);
+            ColorView<ColorChangeView>(go.transform, "Glow", ref _glowMaterial);
             return block;
+        }
+
+        static Material _laneMaterial;
+        static Material _glowMaterial;
+
+        // A sprite the colour scheme tints, through one material shared by every road block.
+        static void ColorView<T>(Transform block, string name, ref Material material) where T : BaseColorChangeView
+        {
+            var renderer = View(block, name).GetComponent<SpriteRenderer>();
+            if (material == null)
+            {
+                material = new Material(renderer.sharedMaterial) { name = name };
+            }
+            renderer.sharedMaterial = material;
+            renderer.gameObject.AddComponent<T>();
         }
 
         // The menu road is made of quarter-length blocks.

@@ -275,8 +275,9 @@ namespace Game.Tests
         public void TheLaneAndGlowColoursChangeAsTheScoreGrows()
         {
             LaunchToMenu();
-            var colours = ColorSchemeManager.GetInstance;
-            Assert.Equal(Color.red, colours.RoadLaneColor);
+            Do("wait 0.1");
+            Assert.Equal(Color.red, RoadBlockColour<ColorLaneView>());
+            Assert.Equal(Color.red, RoadBlockColour<ColorChangeView>());
 
             StartRide();
             for (int i = 0; i < 40 && PlayerCar.GetInstance.Score <= 11; i++)
@@ -286,8 +287,15 @@ namespace Game.Tests
             Do("wait 1");
 
             Assert.True(PlayerCar.GetInstance.Score > 11);
-            Assert.True(Near(Color.cyan, colours.RoadLaneColor));
-            Assert.True(Near(Color.blue, colours.GlowColor));
+            Assert.True(Near(Color.cyan, RoadBlockColour<ColorLaneView>()));
+            Assert.True(Near(Color.blue, RoadBlockColour<ColorChangeView>()));
+        }
+
+        // The glow colour of a road block's lane markings or glow sprite.
+        static Color RoadBlockColour<T>() where T : BaseColorChangeView
+        {
+            var block = UnityEngine.Object.FindObjectOfType<PrireRel.Road.RoadBlock>();
+            return block.GetComponentInChildren<T>().GetComponent<SpriteRenderer>().sharedMaterial.GetColor("_MKGlowColor");
         }
 
         [Fact]
