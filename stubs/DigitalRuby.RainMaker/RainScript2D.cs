@@ -3,12 +3,8 @@ using UnityEngine;
 
 namespace DigitalRuby.RainMaker
 {
-    public class BaseRainScript : MonoBehaviour
+    public class RainScript2D : MonoBehaviour
     {
         public float RainIntensity;
-    }
-
-    public class RainScript2D : BaseRainScript
-    {
     }
 }

@@ -19,8 +19,8 @@ public class EasyTween : MonoBehaviour
         return animationParts.ObjectState == AnimationParts.State.Open;
     }
 
-    // Activates the animated object and flips the state: opening fires IntroEvents;
-    // closing fires ExitEvents and then deactivates the animated object.
+    // Activates the animated object and flips the state: closing fires ExitEvents and then deactivates
+    // the animated object.
     public void OpenCloseObjectAnimation()
     {
         GameObject target = Target;
@@ -28,7 +28,6 @@ public class EasyTween : MonoBehaviour
         if (animationParts.ObjectState == AnimationParts.State.Close)
         {
             animationParts.ObjectState = AnimationParts.State.Open;
-            animationParts.IntroEvents.Invoke();
         }
         else
         {
@@ -48,7 +47,6 @@ public class EasyTween : MonoBehaviour
         }
 
         public State ObjectState = State.Close;
-        public UnityEvent IntroEvents = new UnityEvent();
         public UnityEvent ExitEvents = new UnityEvent();
     }
 }

@@ -57,7 +57,6 @@ namespace UnityEngine
             map[source] = go;
             go._activeSelf = source._activeSelf;
             go.tag = source.tag;
-            go.layer = source.layer;
             foreach (Component c in source.components)
             {
                 var copy = (Component)Activator.CreateInstance(c.GetType(), true);

@@ -50,8 +50,8 @@ namespace UnityEngine
         }
 
         // One frame of FrameTime (scaled by Time.timeScale): Start for components not yet started, FixedUpdate
-        // steps (each followed by the physics step), Update, Invoke timers, coroutines, LateUpdate, end-of-frame
-        // coroutines, deferred Destroys, then the scene loads asked for during the frame.
+        // steps (each followed by the physics step), Update, Invoke timers, coroutines, LateUpdate, deferred
+        // Destroys, then the scene loads asked for during the frame.
         public static void Frame()
         {
             Time.BeginFrame();
@@ -79,9 +79,8 @@ namespace UnityEngine
 
                 World.RunMessage("Update");
                 World.RunInvokes();
-                World.RunCoroutines(false);
+                World.RunCoroutines();
                 World.RunMessage("LateUpdate");
-                World.RunCoroutines(true);
                 World.ProcessEndOfFrame();
                 World.ProcessLoads(false);
                 Input.EndFrame();

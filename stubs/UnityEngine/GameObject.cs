@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's GameObject (component container with active state, tag, layer and scene).
+// Stand-in for UnityEngine's GameObject (component container with active state, tag and scene).
 using System;
 using System.Collections.Generic;
 
@@ -26,7 +26,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return this; } }
         public Transform transform { get { return _transform; } }
         public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
         public bool activeSelf { get { return _activeSelf; } }
 
         // Active in a live scene (prefab templates are never active in hierarchy).

@@ -1,11 +1,10 @@
 // Stand-in for UnityEngine's Transform (parent/child tree with local and world position, rotation and scale).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [NonSerialized] internal Transform _parent;
         [NonSerialized] internal readonly List<Transform> _children = new List<Transform>();
@@ -134,8 +133,6 @@ namespace UnityEngine
             }
             World.ActiveChanged(go, wasActive);
         }
-
-        public IEnumerator GetEnumerator() { return _children.ToArray().GetEnumerator(); }
 
         // AddComponent<RectTransform>() on an object with a plain Transform replaces it, as Unity does.
         internal RectTransform ToRectTransform()

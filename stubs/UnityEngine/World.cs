@@ -278,7 +278,7 @@ namespace UnityEngine
             Invokes.RemoveAll(t => t.cancelled || t.owner.destroyed);
         }
 
-        internal static void RunCoroutines(bool endOfFrame)
+        internal static void RunCoroutines()
         {
             foreach (Coroutine c in Coroutines.ToArray())
             {
@@ -288,7 +288,7 @@ namespace UnityEngine
                     c.done = true;
                     continue;
                 }
-                if ((c.waitingFor is WaitForEndOfFrame) == endOfFrame && Ready(c)) Advance(c);
+                if (Ready(c)) Advance(c);
             }
             Coroutines.RemoveAll(c => c.done);
         }
@@ -326,7 +326,7 @@ namespace UnityEngine
             }
             object y = c.routine.Current;
             c.waitingFor = y;
-            c.resumeFrame = y is WaitForEndOfFrame ? Time.frameCount : Time.frameCount + 1;
+            c.resumeFrame = Time.frameCount + 1;
             if (y is WaitForSeconds w) c.resumeTime = Time.s_time + w.seconds;
             else if (y is IEnumerator nested && !(y is CustomYieldInstruction))
             {

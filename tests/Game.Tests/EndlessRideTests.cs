@@ -273,7 +273,9 @@ namespace Game.Tests
                 Do("wait 0.1");
             }
 
+            // Gone from the road where the player's car drove over it, not left behind in another lane.
             Assert.False(can.gameObject.activeSelf);
+            Assert.Equal(can.transform.position.x, Driven.transform.position.x, 2);
             Assert.True(Mathf.Abs(Driven.transform.position.y - can.transform.position.y) < 2f);
             Assert.Contains("Fuel: 10000\n", Screen());
         }

@@ -107,25 +107,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ReachingTheTargetStoresTheNextLevelAndShowsTheResults()
-        {
-            LaunchToMenu();
-            StartLevelOne();
-            Assert.True(RideUntil(() => World.IsLevelFinished, 15));
-            Do("wait 1");
-
-            string screen = Screen();
-            Assert.Contains("[Results]", screen);
-            Assert.Contains("ResultsLevelText: Level 1 passed!", screen);
-            Assert.Equal(2, Account.CurrentLevel.Value);
-            // The victory sound: AudioPlayer makes its source on the first clip it plays.
-            Assert.NotNull(AudioPlayer.GetInstance.GetComponent<AudioSource>());
-            // The first session's results offer no video for coins.
-            Assert.Contains("error:", Player.Execute("tap VideoForCoinsButton"));
-        }
-
-        [Fact]
-        public void TheLevelIsPassedTheMomentTheScoreReachesTheTargetAndRaisedOnce()
+        public void ReachingTheTargetPassesTheLevelAtOnceStoresTheNextLevelOnceAndShowsTheResults()
         {
             LaunchToMenu();
             StartLevelOne();
@@ -136,9 +118,19 @@ namespace Game.Tests
                 Assert.Equal(Car.Score >= 20, World.IsLevelFinished);
             }
             Assert.True(World.IsLevelFinished);
+            Do("wait 1");
+
+            string screen = Screen();
+            Assert.Contains("[Results]", screen);
+            Assert.Contains("ResultsLevelText: Level 1 passed!", screen);
+            Assert.Equal(2, Account.CurrentLevel.Value);
+            // The victory sound: AudioPlayer makes its source on the first clip it plays.
+            Assert.NotNull(AudioPlayer.GetInstance.GetComponent<AudioSource>());
+            // The first session's results offer no video for coins.
+            Assert.Contains("error:", Player.Execute("tap VideoForCoinsButton"));
 
             // The car rides on behind the results, its score still rising: the level is not raised again.
-            Do("wait 3");
+            Do("wait 2");
             Assert.True(Car.Score > 20);
             Assert.Equal(2, Account.CurrentLevel.Value);
         }

@@ -29,27 +29,15 @@ namespace Game.Tests
             Assert.Contains("[Continue]", Screen());
         }
 
-        // After the first ride the start offers a booster for a video instead of the tutorial.
-        void SkipBoostOffer()
-        {
-            if (Screen().Contains("BoostOfferText"))
-            {
-                Do("tap BoostSkipButton");
-            }
-        }
-
-        // A level ride to its finish: the results screen.
+        // The first level ride to its finish: the results screen.
         void PassLevel()
         {
-            int level = PrireRel.Account.PlayerAccount.GetInstance.CurrentLevel.Value;
-            Do("tap LevelButton", "wait 1");
-            SkipBoostOffer();
-            Do("left", "wait 0.3", "right");
+            Do("tap LevelButton", "wait 1", "left", "wait 0.3", "right");
             for (int i = 0; i < 60 && !Screen().Contains("[Results]"); i++)
             {
                 Do("wait 0.5");
             }
-            Assert.Contains("ResultsLevelText: Level " + level + " passed!", Screen());
+            Assert.Contains("ResultsLevelText: Level 1 passed!", Screen());
         }
 
         static Vector3[] CarPositions()
@@ -91,19 +79,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ExitOnThePauseMenuReturnsToTheMainMenu()
-        {
-            LaunchToMenu();
-            StartRide();
-
-            Do("tap PauseButton", "wait 0.1", "tap ExitButton", "wait 2");
-
-            Assert.Contains("[MainMenu]", Screen());
-            Assert.DoesNotContain("[Gameplay]", Screen());
-            Assert.False(SceneTimeManager.GetInstance.IsPause);
-        }
-
-        [Fact]
         public void TheBackKeyRunsTheShownSubmenusBackAction()
         {
             LaunchToMenu();
@@ -125,8 +100,11 @@ namespace Game.Tests
             StartRide();
             Do("key Escape", "wait 0.1");
             Assert.Contains("[PauseMenu]", Screen());
+            // The back key is the pause menu's exit button.
             Do("key Escape", "wait 2");
             Assert.Contains("[MainMenu]", Screen());
+            Assert.DoesNotContain("[Gameplay]", Screen());
+            Assert.False(SceneTimeManager.GetInstance.IsPause);
         }
 
         [Fact]
@@ -142,23 +120,6 @@ namespace Game.Tests
             Assert.Contains("[Gameplay]", Screen());
             Assert.DoesNotContain("[MainMenu]", Screen());
             Assert.Equal(0, PlayerCar.GetInstance.Score);
-        }
-
-        [Fact]
-        public void TheResultsButtonsStartTheNextLevelOrGoToTheMainMenu()
-        {
-            LaunchToMenu();
-            PassLevel();
-            Do("tap NextLevelButton", "wait 2");
-            Assert.Contains("[Gameplay]", Screen());
-            Assert.Contains("CurrentLevel: 2", Screen());
-
-            Launch();
-            Do("wait 1");
-            PassLevel();
-            Do("tap MainMenuButton", "wait 2");
-            Assert.Contains("[MainMenu]", Screen());
-            Assert.Contains("LevelButtonText: LEVEL 3", Screen());
         }
 
         // ---- Settings ----

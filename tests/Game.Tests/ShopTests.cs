@@ -266,12 +266,9 @@ namespace Game.Tests
             string today = Today;
             LaunchToMenuWith(() => PlayerPrefs.SetString("DRewardLastDay", today));
             string screen = Screen();
-            if (Today != today)
-            {
-                return; // midnight passed during the test: the reward taken is yesterday's
-            }
 
-            Assert.DoesNotContain("DailyRewardAmount", screen);
+            // Should midnight pass during the test, the reward taken is yesterday's and a new one is offered.
+            Assert.Equal(Today != today, screen.Contains("DailyRewardAmount"));
         }
     }
 }

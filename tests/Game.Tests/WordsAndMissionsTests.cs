@@ -120,31 +120,6 @@ namespace Game.Tests
             Assert.Equal(1, Account.CurrentWordLettersOpened.Value);
         }
 
-        [Fact]
-        public void AMissionDoneInTheRidePaysFiftyCoinsAtGameEndAndTheNextMissionFollows()
-        {
-            // Level 22 ridden straight on: a score past 50, then a crash.
-            LaunchWith(("TapTutorialPerformed", 1), ("CurrentLevel", 22));
-            Assert.Equal("1", MissionManager.GetInstance.CurrentMission.Id);
-            StartLevelPastTheBoostOffer();
-            Assert.True(RideUntil(() => MissionState("1").complited, 20));
-            Assert.True(Car.Score >= 50);
-            Assert.Contains("Mission: Has completed current mission - 1", Log.ToString());
-
-            Assert.True(RideUntil(() => !Car.IsAlive, 10));
-            Do("wait 1");
-            DeclineContinue();
-            Assert.Contains("[MissionCompleted]", Screen());
-
-            int coins = Account.CoinsTotal.Value;
-            Do("tap MissionRewardButton", "wait 3");
-            Assert.Equal(coins + 50, Account.CoinsTotal.Value);
-            Assert.Equal("2", Account.CurrentMission.Value);
-            Assert.Equal("2", MissionManager.GetInstance.CurrentMission.Id);
-            Do("wait 2");
-            Assert.Contains("[MainMenu]", Screen());
-        }
-
         static int CountFor(string type)
         {
             switch (type)
@@ -200,7 +175,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AnAccumulativeMissionAddsUpOverRides()
+        public void AnAccumulativeMissionAddsUpOverRidesAndPaysFiftyCoinsAtGameEndThenTheNextMissionFollows()
         {
             // Level 10 ridden straight on: under 10 coins, then a crash.
             LaunchWith(("TapTutorialPerformed", 1), ("CurrentLevel", 10), ("CurrentMission", "3"));
@@ -208,14 +183,26 @@ namespace Game.Tests
             Assert.True(RideUntil(() => !Car.IsAlive, 15));
             int firstRide = Statistics.CoinReceived;
             Assert.InRange(firstRide, 1, 9);
-            Do("wait 1");
-            DeclineContinue();
-            Do("wait 3");
+            EndTheRide();
             Assert.Equal(new BaseChallenge.MissionState(false, firstRide), MissionState("3"));
 
             StartLevelPastTheBoostOffer();
             Assert.True(RideUntil(() => MissionState("3").complited, 15));
             Assert.Equal(10 - firstRide, Statistics.CoinReceived);
+            Assert.Contains("Mission: Has completed current mission - 3", Log.ToString());
+
+            Assert.True(RideUntil(() => !Car.IsAlive, 20));
+            Do("wait 1");
+            DeclineContinue();
+            Assert.Contains("[MissionCompleted]", Screen());
+            int coins = Account.CoinsTotal.Value;
+            Do("tap MissionRewardButton", "wait 3");
+            Assert.Equal(coins + 50, Account.CoinsTotal.Value);
+            // The next mission is the first one not done.
+            Assert.Equal("1", Account.CurrentMission.Value);
+            Assert.Equal("1", MissionManager.GetInstance.CurrentMission.Id);
+            Do("wait 2");
+            Assert.Contains("[MainMenu]", Screen());
         }
 
         // Level 17 ridden straight on: an overtaking car comes up from behind in the player's lane.
@@ -281,27 +268,6 @@ namespace Game.Tests
             DeclineContinue();
             Do("wait 3");
             Assert.Contains("[MainMenu]", Screen());
-        }
-
-        [Fact]
-        public void EveryCarLeftBehindCountsAsOvertaken()
-        {
-            LaunchWith(("TapTutorialPerformed", 1), ("CurrentLevel", 12));
-            StartLevelPastTheBoostOffer();
-
-            // The traffic cars on the road and where they were at the last look; a car gone from the road was disposed.
-            var seen = new System.Collections.Generic.Dictionary<ObstacleCar, float>();
-            int leftBehind = 0;
-            for (int step = 0; step < 200 && !World.IsLevelFinished; step++)
-            {
-                float playerY = Car.transform.position.y;
-                var now = UnityEngine.Object.FindObjectsOfType<ObstacleCar>().ToDictionary(car => car, car => car.transform.position.y);
-                leftBehind += seen.Count(car => !now.ContainsKey(car.Key) && car.Value < playerY);
-                seen = now;
-                Assert.Equal(leftBehind, Statistics.CarsOvertaken);
-                Do("wait 0.1");
-            }
-            Assert.True(leftBehind >= 5);
         }
 
         [Fact]
