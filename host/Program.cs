@@ -13,9 +13,12 @@ namespace Host
 
             for (int i = 0; i < args.Length; i++)
             {
-                if (args[i] == "--seed" && i + 1 < args.Length)
+                int parsed;
+                if (args[i] == "--seed" && i + 1 < args.Length
+                    && int.TryParse(args[i + 1], NumberStyles.Integer, CultureInfo.InvariantCulture, out parsed))
                 {
-                    seed = int.Parse(args[++i], CultureInfo.InvariantCulture);
+                    seed = parsed;
+                    i++;
                 }
                 else if (args[i] == "--prefs" && i + 1 < args.Length)
                 {

@@ -153,9 +153,9 @@ public class UIManager : PrefabSingleton<UIManager>
         var displayRateGamePopup = DEBUG_ForceRatePopup;
         var isLevelFinished = _worldManager.IsLevelFinished;
 
-        displayRateGamePopup = displayRateGamePopup ||
+        displayRateGamePopup = (displayRateGamePopup ||
             isLevelFinished ||
-            ShouldShowRatePopup(_worldManager.GetGameSceneParams.PreviousScore) &&
+            ShouldShowRatePopup(_worldManager.GetGameSceneParams.PreviousScore)) &&
             !PlayerAccount.GetInstance.AppRated.Value;
 
         DisplayUnityRatePopup(displayRateGamePopup);

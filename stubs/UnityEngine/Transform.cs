@@ -97,6 +97,11 @@ namespace UnityEngine
         // Self space: moves along the object's own axes (scale ignored).
         public void Translate(Vector3 translation) { position += rotation * translation; }
 
+        public void Translate(Vector3 translation, Space relativeTo)
+        {
+            position += relativeTo == Space.World ? translation : rotation * translation;
+        }
+
         // Self space.
         public void Rotate(Vector3 eulers) { _localRotation = Quaternion.Normalize(_localRotation * Quaternion.Euler(eulers)); }
 

@@ -522,7 +522,7 @@ public class LevelPatternsGenerator
         if (TargetLevel >= _gameConfig.AirplaneStartLevel)
         {
             int chance = _airplaneRandomizer.Next(0, 100);
-            if (chance <= _gameConfig.AnyAirplaneChance)
+            if (chance < _gameConfig.AnyAirplaneChance)
             {
                 _airplaneSpawned = true;
                 var rnd = _airplaneRandomizer.Next(0, 5);

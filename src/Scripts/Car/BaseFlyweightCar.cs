@@ -76,7 +76,8 @@ namespace PrireRel
         {
             CarView prefabView = null;
             
-            prefabView = _allCarViews[WorldManager.GetInstance.GetNextPseudorandomInt(_allCarViews.Length)];
+            if (_allCarViews.Length > 0)
+                prefabView = _allCarViews[WorldManager.GetInstance.GetNextPseudorandomInt(_allCarViews.Length)];
 
             for (int i = 0; i < _allCarViews.Length; i++)
             {

@@ -84,7 +84,8 @@ public class RoadManager : UnitySingleton<RoadManager>
             _newestRoadBlock = activeRoadBlock;
         }
 
-        _laneClass = _actualRoadBlocks[_actualRoadBlocks.Count - 1].lanesCount;
+        if (_actualRoadBlocks.Count > 0)
+            _laneClass = _actualRoadBlocks[_actualRoadBlocks.Count - 1].lanesCount;
 
         if (!_newestRoadBlock)
         {

@@ -256,6 +256,11 @@ private void GotoMainMenu()
     GlobalSpeedManager.GetInstance.StopAllCars();
 
     UpdateCarViewsDisabled = true;
+    if (!fader)
+    {
+        Invoke("INTERNAL_LoadMainMenu", loadSceneTimeDelay);
+        return;
+    }
     fader.onFadeIn.AddListener(() =>
     {
         Invoke("INTERNAL_LoadMainMenu", loadSceneTimeDelay);

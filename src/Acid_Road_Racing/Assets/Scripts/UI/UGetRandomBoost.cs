@@ -153,6 +153,7 @@ public class UGetRandomBoost : MonoBehaviour
 
     private void GoBack()
     {
-        ButtonClick_IgnoreBooster();
+        if (myEasyTween.IsObjectOpened())
+            ButtonClick_IgnoreBooster();
     }
 }

@@ -41,7 +41,8 @@ public class UReceiveCoinsPopup : UISubmenu, IPopup
 
     protected override void OnBackButtonPressed()
     {
-        TakeMoney();
+        if (getRewardButton.interactable)
+            TakeMoney();
     }
 
     public void TakeMoney()

@@ -232,7 +232,7 @@ namespace PrireRel.Challenges
             var xSessions = xChallenge.Attribute("sessions");
             if (xSessions != null)
             {
-                if (xAccumulative != null)
+                if (accumulative)
                 {
                     Debug.LogError("Cannot have sessions attribute if accumulative!");
                 }

@@ -72,6 +72,7 @@ public class ThiefCarController:BaseCarController
             if (dist > 8 && firstTimeReturn)
             {
                 SetSpeed(SpeedClass._3, SpeedSwitchSpeedClass.Immediately);
+                firstTimeReturn = false;
             }
         }
     }

@@ -165,7 +165,7 @@ public class CarMotor : MonoBehaviour
         set
         {
             enabled = !value;
-            if(enabled)
+            if(enabled && usePhysics)
             {
                 _rigidbody2D.drag = friction;
                 _rigidbody2D.angularDrag = basicAngularDrag;
@@ -420,7 +420,7 @@ public class CarMotor : MonoBehaviour
         UpdateRotation();
         if(!usePhysics)
         {
-            transform.Translate(MotorVelocity * Time.smoothDeltaTime);
+            transform.Translate(MotorVelocity * Time.smoothDeltaTime, Space.World);
         }
     }
 

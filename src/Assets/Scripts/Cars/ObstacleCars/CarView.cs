@@ -165,6 +165,7 @@ public class CarView : MonoBehaviour
             if(ShouldDispose)
             {
                 gameObject.SetActive(false);
+                return;
             }
 
             if(!_worldManager.UpdateCarViewsDisabled)

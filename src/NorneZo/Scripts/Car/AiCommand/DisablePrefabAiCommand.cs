@@ -6,6 +6,6 @@ public class DisablePrefabAiCommand : TemplateCarCommand<DisablePrefabAiCommand>
 
     protected override void PerformCommand()
     {
-        CarController.SetActivated(true);
+        CarController.SetActivated(false);
     }
 }

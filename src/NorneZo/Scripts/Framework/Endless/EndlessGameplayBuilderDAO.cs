@@ -54,7 +54,7 @@ public class EndlessGameplayBuilderDAO
         {
             try
             {
-                float timeScale = float.Parse(xTimeScale.Value);
+                float timeScale = float.Parse(xTimeScale.Value, System.Globalization.CultureInfo.InvariantCulture);
                 UnitySingleton<GlobalSpeedManager>.GetInstance.maxGeneralTimeScale = timeScale;
             }
             catch (Exception ex)

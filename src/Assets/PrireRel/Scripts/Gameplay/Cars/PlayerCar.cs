@@ -317,6 +317,9 @@ public class PlayerCar : Car
 
     protected void OnImmortalityAfterAccidentEnded()
     {
+        if (HasNitroEffects)
+            return;
+
         foreach (Collider2D c in _myColliders)
             c.isTrigger = false;
 
