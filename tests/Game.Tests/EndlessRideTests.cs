@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Host;
 using PrireRel.Loot;
@@ -93,6 +94,26 @@ namespace Game.Tests
         }
 
         // ---- 2. The road world ----
+
+        // A device whose culture writes decimals with a comma reads the world file's time scale the same.
+        [Fact]
+        public void TheWorldFilesTimeScaleReadsTheSameInEveryCulture()
+        {
+            LaunchToMenu();
+            var builder = Object.FindObjectOfType<GameWorldManager>().endlessGameplayBuilder;
+            builder.file = new TextAsset(builder.file.text.Replace("timeScale=\"2\"", "timeScale=\"2.5\""));
+            var culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                builder.Create();
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+            Assert.Equal(2.5f, GlobalSpeedManager.GetInstance.maxGeneralTimeScale);
+        }
 
         [Fact]
         public void TheRoadRunsThroughEveryBlockKindOfItsZonesAndPatterns()

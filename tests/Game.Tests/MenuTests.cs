@@ -107,6 +107,18 @@ namespace Game.Tests
             Assert.False(SceneTimeManager.GetInstance.IsPause);
         }
 
+        // A scene without a screen fader loads the main menu at once.
+        [Fact]
+        public void ExitReturnsToTheMainMenuWithoutAScreenFader()
+        {
+            LaunchToMenu();
+            StartRide();
+            Object.Destroy(Object.FindObjectOfType<ScreenFader>().gameObject);
+
+            Do("wait 0.1", "tap PauseButton", "wait 0.1", "key Escape", "wait 2");
+            Assert.Contains("[MainMenu]", Screen());
+        }
+
         [Fact]
         public void RestartOnThePauseMenuStartsANewRideAtOnce()
         {

@@ -166,6 +166,23 @@ namespace Game.Tests
             Assert.True(Travel() < 1.3f * cruise);
         }
 
+        // The immortality after a crash ends while the nitro runs on: the car stays untouchable.
+        [Fact]
+        public void NitroTakenWhileImmortalAfterACrashKeepsTheCarUntouchable()
+        {
+            LaunchPastTutorial();
+            GameConfig.GetInstance.Set("PlayerLives", 2);
+            Do("tap StartButton", "wait 1", "tap BoostSkipButton", "wait 0.5");
+            CarAhead();
+            Do("wait 1");
+            Assert.Contains("lives=1 ", Screen());
+
+            Place(Assets.nitro, 0f, 2f).time = 4f;
+            Do("wait 2");
+            Assert.Contains("Nitro", Perks());
+            Assert.True(Car.GetComponent<Collider2D>().isTrigger);
+        }
+
         [Fact]
         public void PoisonPickupBlinksTheScreenUntilThePerkEnds()
         {
@@ -205,18 +222,24 @@ namespace Game.Tests
             Assert.DoesNotContain("[BoosterReceived]", Screen());
         }
 
+        // Two quick back presses still start the road once.
         [Theory]
-        [InlineData("tap BoostSkipButton")]
-        [InlineData("key Escape")]
-        public void DecliningTheBoostStartsTheRoadWithoutAPerk(string decline)
+        [InlineData("tap BoostSkipButton", 1)]
+        [InlineData("key Escape", 1)]
+        [InlineData("key Escape", 2)]
+        public void DecliningTheBoostStartsTheRoadWithoutAPerk(string decline, int times)
         {
             LaunchPastTutorial();
             Do("tap StartButton", "wait 1");
             Assert.Contains("BoosterName: ", Screen());
             Assert.False(RoadStarted);
+            int starts = 0;
+            RoadManager.GetInstance.gameplayRoadStartedEvent.AddListener(() => starts++);
 
-            Do(decline, "wait 1");
+            Do(Enumerable.Repeat(decline, times).ToArray());
+            Do("wait 1");
             Assert.True(RoadStarted);
+            Assert.Equal(1, starts);
             string screen = Screen();
             Assert.DoesNotContain("BoosterName: ", screen);
             Assert.Contains("perks=none", screen);

@@ -255,7 +255,8 @@ namespace Game.Tests
             Assert.Contains("ReceivedCoins: 150", popup);
             Assert.DoesNotContain("DailyRewardAmount", popup);
 
-            Do("tap CollectCoinsButton", "wait 3");
+            // The back key while the coins fly in pays nothing more.
+            Do("tap CollectCoinsButton", "wait 0.1", "key Escape", "wait 3");
             Assert.Equal(150, Account.CoinsTotal.Value);
             Assert.NotEqual("2000-01-01", PlayerPrefs.GetString("DRewardLastDay"));
         }
