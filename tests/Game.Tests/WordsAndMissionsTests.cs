@@ -94,7 +94,10 @@ namespace Game.Tests
             }
 
             int coins = Account.CoinsTotal.Value;
-            Do("tap WordsRewardButton", "wait 3");
+            // The back key while the coins fly in pays nothing more.
+            Do("tap WordsRewardButton", "wait 0.1");
+            Assert.False(UnityEngine.Object.FindObjectOfType<UWordsSubmenu>().getRewardButton.interactable);
+            Do("key Escape", "wait 3");
             Assert.Equal(coins + 100, Account.CoinsTotal.Value);
             Assert.Equal(next, Account.CurrentWord.Value);
             Assert.Equal(0, Account.CurrentWordLettersOpened.Value);
@@ -196,7 +199,8 @@ namespace Game.Tests
             DeclineContinue();
             Assert.Contains("[MissionCompleted]", Screen());
             int coins = Account.CoinsTotal.Value;
-            Do("tap MissionRewardButton", "wait 3");
+            // The back key while the coins fly in pays nothing more.
+            Do("tap MissionRewardButton", "wait 0.1", "key Escape", "wait 3");
             Assert.Equal(coins + 50, Account.CoinsTotal.Value);
             // The next mission is the first one not done.
             Assert.Equal("1", Account.CurrentMission.Value);

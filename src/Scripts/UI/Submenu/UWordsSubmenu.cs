@@ -35,7 +35,8 @@ public class UWordsSubmenu : UISubmenu
 
     protected override void OnBackButtonPressed()
     {
-        TakeMoney();
+        if (getRewardButton.interactable)
+            TakeMoney();
     }
 
     public void TakeMoney()

@@ -24,7 +24,8 @@ public class UMissionCompletedSubmenu : UISubmenu
 
     protected override void OnBackButtonPressed()
     {
-        TakeMoney();
+        if (getRewardButton.interactable)
+            TakeMoney();
     }
 
     public void TakeMoney()
