@@ -95,7 +95,7 @@ namespace UnityEngine
         }
 
         // Self space: moves along the object's own axes (scale ignored).
-        public void Translate(Vector3 translation) { position += rotation * translation; }
+        public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
 
         public void Translate(Vector3 translation, Space relativeTo)
         {
