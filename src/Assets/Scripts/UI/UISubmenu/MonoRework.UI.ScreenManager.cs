@@ -1,3 +1,0 @@
-namespace MonoRework.UI.ScreenManager
-{
-}
