@@ -40,7 +40,7 @@ public abstract class BaseColorChangeView : MonoBehaviour
         _renderer.sharedMaterial = _myMaterial;
     }
 
-    private void SceneManager_SceneLoaded(Scene arg0, LoadSceneMode arg1)
+    private void SceneManager_SceneLoaded(Scene scene, LoadSceneMode mode)
     {
         if (_renderer)
         {

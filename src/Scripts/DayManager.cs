@@ -111,9 +111,7 @@ public class DayManager : UnitySingleton<DayManager>
 
     void UpdateTwilight()
     {
-        float power = 0f;
-        power = _stateTime / twilightPeriod;
-        DarknessPower = power;
+        DarknessPower = _stateTime / twilightPeriod;
 
         if (HasDayStateEnded(twilightPeriod))
         {
@@ -128,9 +126,7 @@ public class DayManager : UnitySingleton<DayManager>
 
     void UpdateDawn()
     {
-        float power = 0f;
-        power = _stateTime / dawnPeriod;
-        DarknessPower = 1f - power;
+        DarknessPower = 1f - _stateTime / dawnPeriod;
 
         if (HasDayStateEnded(dawnPeriod))
         {
@@ -140,8 +136,7 @@ public class DayManager : UnitySingleton<DayManager>
 
     private bool HasDayStateEnded(float period)
     {
-        float power = 0f;
-        power = _stateTime / period;
+        float power = _stateTime / period;
         if (power >= 1)
         {
             return true;

@@ -74,15 +74,15 @@ namespace PrireRel
         CarView[] _allCarViews;
         protected virtual void PrepareCarView()
         {
-            CarView prefabView = null;
+            CarView chosenView = null;
             
             if (_allCarViews.Length > 0)
-                prefabView = _allCarViews[WorldManager.GetInstance.GetNextPseudorandomInt(_allCarViews.Length)];
+                chosenView = _allCarViews[WorldManager.GetInstance.GetNextPseudorandomInt(_allCarViews.Length)];
 
             for (int i = 0; i < _allCarViews.Length; i++)
             {
                 var carView = _allCarViews[i];
-                if (prefabView == carView)
+                if (chosenView == carView)
                 {
                     carView.gameObject.SetActive(true);
                 }
@@ -93,7 +93,7 @@ namespace PrireRel
 
             }
 
-            MyCarView = prefabView;
+            MyCarView = chosenView;
             
             if(!MyCarView)
             {
@@ -109,13 +109,12 @@ namespace PrireRel
 
         public virtual void UpdateColliderOffset(CarView carView)
         {
-            Vector3 newColliderOffset = carView.transform.position - transform.position;
-            Vector2 vector = (Vector2) newColliderOffset;
+            Vector2 colliderOffset = carView.transform.position - transform.position;
             if (_carMotor.DirectionOppositePlayer)
             {
-                vector[1] = -vector[1];
+                colliderOffset[1] = -colliderOffset[1];
             }
-            CarCollider.offset = vector;
+            CarCollider.offset = colliderOffset;
         }
 
         internal Collider2D CarCollider => _carCollider;
@@ -157,8 +156,7 @@ namespace PrireRel
 
         protected void TryDisposeByRenderer()
         {
-            bool isNotVisible = !MyRenderer.isVisible;
-            if (isNotVisible)
+            if (!MyRenderer.isVisible)
             {
                 ResourcesManager.GetInstance.Dispose(this);
             }

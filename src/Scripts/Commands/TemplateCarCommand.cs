@@ -13,7 +13,7 @@ public abstract class TemplateCarCommand<T> : CarCommand where T:TemplateCarComm
 
     public float timeUnits;
 	
-	public void Invoke (Car targetCar, float invokationTime)
+	public void Invoke (Car targetCar, float invocationTime)
     {
 	    if (!enabled)
 	    {
@@ -24,13 +24,13 @@ public abstract class TemplateCarCommand<T> : CarCommand where T:TemplateCarComm
         {
             _target.CarController.SetActivated(false);
             GlobalSpeedManager gm = GlobalSpeedManager.GetInstance;
-            float invokationTimeUnmodded = invokationTime / gm.SpeedModif;
-            StartCoroutine(PrepareCommand(invokationTimeUnmodded));
+            float unscaledInvocationTime = invocationTime / gm.SpeedModif;
+            StartCoroutine(PrepareCommand(unscaledInvocationTime));
         }
 	}
-    private IEnumerator PrepareCommand(float invokationTime)
+    private IEnumerator PrepareCommand(float invocationTime)
     {
-        yield return new WaitForSeconds(invokationTime);
+        yield return new WaitForSeconds(invocationTime);
         
         
         if (!SceneTimeManager.GetInstance.IsPause && WorldManager.GetInstance.CurrentPlayerCar.IsAlive)

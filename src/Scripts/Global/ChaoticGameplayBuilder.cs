@@ -101,12 +101,10 @@ public class ChaoticGameplayBuilder : MonoBehaviour {
         
         
 
-        var dictionaryCategory = GetSituations(laneClass);
+        var situationsByCategory = GetSituations(laneClass);
         
-        var situation = dictionaryCategory[categoryToUse];
-        var finalSituation = situation[Random.Range(0, situation.Count)];
-
-        return finalSituation;
+        var situations = situationsByCategory[categoryToUse];
+        return situations[Random.Range(0, situations.Count)];
     }
 
     private Dictionary<RaceSituation.SituationCategory, List<RaceSituation>> GetSituations(LaneClass laneClass)

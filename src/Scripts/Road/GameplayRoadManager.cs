@@ -43,8 +43,8 @@ public class GameplayRoadManager : RoadManager
         }
         for (int i = 0; i < list.Count; i++)
         {
-            RoadBlock carGroup = list[i];
-            Dispose(carGroup);
+            RoadBlock roadBlock = list[i];
+            Dispose(roadBlock);
         }
 
     }

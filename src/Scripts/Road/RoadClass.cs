@@ -20,11 +20,10 @@ namespace PrireRel.Road
         {
             for (int i = 0; i < zoneStartRoadBlockPrefabs.Count; i++)
             {
-                ZoneStartRoadBlock zroadBlock = zoneStartRoadBlockPrefabs[i];
-                if (zroadBlock.transitionRoadZone == transitionRoadZone)
+                ZoneStartRoadBlock zoneStartPrefab = zoneStartRoadBlockPrefabs[i];
+                if (zoneStartPrefab.transitionRoadZone == transitionRoadZone)
                 {
-                    RoadBlock res = ResourcesManager.GetInstance.Spawn<RoadBlock>(zroadBlock);
-                    return res;
+                    return ResourcesManager.GetInstance.Spawn<RoadBlock>(zoneStartPrefab);
                 }
             }
 
@@ -50,8 +49,6 @@ namespace PrireRel.Road
 
         private static RoadBlock SpawnRandomBlock<T>(List<T> roadBlocks) where T: RoadBlock
         {
-            RoadBlock res = null;
-
             int indexToSpawn = UnitySingleton<WorldManager>.GetInstance.GetNextPseudorandomInt(roadBlocks.Count);
             if (indexToSpawn >= roadBlocks.Count)
             {
@@ -60,10 +57,7 @@ namespace PrireRel.Road
             
 
             RoadBlock prefab = roadBlocks[indexToSpawn];
-            res = (RoadBlock) prefab;
-            
-            var roadBlock = ResourcesManager.GetInstance.Spawn(res);
-            return roadBlock;
+            return ResourcesManager.GetInstance.Spawn(prefab);
         }
 
         internal bool ContainsRoadBlock(RoadBlock roadBlock)
@@ -101,8 +95,7 @@ namespace PrireRel.Road
             {
                 Debug.LogError("WTF");
             }
-            TransitionRoadBlock roadBlock = ResourcesManager.GetInstance.Spawn(prefab);
-            return roadBlock;
+            return ResourcesManager.GetInstance.Spawn(prefab);
         }
 
         internal void CheckCorrectRoadBlocks()
@@ -196,13 +189,13 @@ namespace PrireRel.Road
             return false;
         }
 
-        protected TransitionRoadBlock GetRoadBlockPrefab(LaneClass lanesCount)
+        protected TransitionRoadBlock GetRoadBlockPrefab(LaneClass fromLanes)
         {
             TransitionRoadBlock res = null;
             for (int i = 0; i < transitionRoadBlockPrefabs.Count; i++)
             {
                 TransitionRoadBlock prefab = transitionRoadBlockPrefabs[i];
-                if (prefab.fromLanes == lanesCount)
+                if (prefab.fromLanes == fromLanes)
                 {
                     res = prefab;
                     break;

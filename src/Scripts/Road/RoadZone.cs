@@ -12,24 +12,23 @@ namespace PrireRel.Road
         {
             RoadClass lastRoadClass = GetRoadClass(lastRoad.lanesCount);
             
-            RoadBlock prefab;
+            RoadBlock roadBlock;
             RoadClass destinationRoadClass = GetRoadClass(desiredLanes);
 
             if (lastRoad.RoadZoneOwner != this && lastRoad.RoadZoneOwner != null)
             {
-                prefab = destinationRoadClass.SpawnRoadZoneStartBlock(lastRoad.RoadZoneOwner);
+                roadBlock = destinationRoadClass.SpawnRoadZoneStartBlock(lastRoad.RoadZoneOwner);
             }
             else if (lastRoadClass != destinationRoadClass)
             {
-                prefab = destinationRoadClass.SpawnTransitionBlock(lastRoadClass);
+                roadBlock = destinationRoadClass.SpawnTransitionBlock(lastRoadClass);
             }
             else
             {
-                prefab = destinationRoadClass.SpawnBlock(requireCrossroad);
+                roadBlock = destinationRoadClass.SpawnBlock(requireCrossroad);
             }
 
-            lastRoadClass = destinationRoadClass;
-            return prefab;
+            return roadBlock;
         }
 
         public bool ContainsRoadBlock(GameObject go)
@@ -39,8 +38,7 @@ namespace PrireRel.Road
             
             RoadClass roadClass = GetRoadClass(laneClass);
             roadClass.RoadZoneOwner = this;
-            bool contains = roadClass.ContainsRoadBlock(roadBlock);
-            return contains;
+            return roadClass.ContainsRoadBlock(roadBlock);
         }
 
         public RoadClass GetRoadClass(LaneClass lanes)

@@ -1,7 +1,5 @@
 using AutoLocalization;
-using MonoRework.UI.ScreenManager;
 using UnityEngine;
-using PrireRel.Message;
 using UnityEngine.UI;
 
 public class UGamePlayRoot : UISubmenu

@@ -1,4 +1,3 @@
-using MonoRework.UI.ScreenManager;
 using UnityEngine;
 using UnityEngine.Purchasing;
 

@@ -1,4 +1,3 @@
-using MonoRework.UI.ScreenManager;
 using PrireRel.Challenges;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using AutoLocalization;
-using MonoRework.UI.ScreenManager;
 using UnityEngine;
 
 public class UResultsRoot : UISubmenu

@@ -10,7 +10,7 @@ public class MainCameraController : PrefabSingleton<MainCameraController>
 {
 	#region SerializeFields
 
-    private CameraMode cameraMod;
+    private CameraMode _cameraMode;
 	public float offsetPowerY = 2f;
 	public bool deviationEnabled;
 	public Camera _camera;
@@ -20,7 +20,7 @@ public class MainCameraController : PrefabSingleton<MainCameraController>
 	private float _targetCameraX;
 	private float _targetCameraY;
 	private float _cameraZ;
-	private int _originalCoolingMask;
+	private int _originalCullingMask;
 
 	private float _deviationTarget;
 	public float CarSwitchCameraOffset = -10f;
@@ -34,7 +34,7 @@ public class MainCameraController : PrefabSingleton<MainCameraController>
 
 	private void OnGameLaunched()
 	{
-		cameraMod = CameraMode.FollowPlayer;
+		_cameraMode = CameraMode.FollowPlayer;
 	}
 
 	private void Start()
@@ -44,7 +44,7 @@ public class MainCameraController : PrefabSingleton<MainCameraController>
 		_cameraZ = transform.position[2];
 
 		_camera.useOcclusionCulling = false;
-		_originalCoolingMask = _camera.cullingMask;
+		_originalCullingMask = _camera.cullingMask;
 
 		InvokeRepeating("SwitchDeviationTarget", 0, deviationPeriod);
 	}
@@ -53,7 +53,7 @@ public class MainCameraController : PrefabSingleton<MainCameraController>
     {
         if (displaying)
         {
-			_camera.cullingMask = _originalCoolingMask;
+			_camera.cullingMask = _originalCullingMask;
         }
         else
         {
@@ -66,21 +66,20 @@ public class MainCameraController : PrefabSingleton<MainCameraController>
 		_targetCameraX = CalculateTargetX();
 		_targetCameraY = CalculateFollowPlayerY();
 
-		var cur = new Vector3(_targetCameraX, _targetCameraY, _cameraZ);
-		transform.position = cur;
+		transform.position = new Vector3(_targetCameraX, _targetCameraY, _cameraZ);
 	}
 
 	public void OnPlayerCarSwitch()
 	{
 		_targetCameraY += CarSwitchCameraOffset;
 
-		var ts = Camera.main.transform;
+		var cameraTransform = Camera.main.transform;
 		
-		var camPos = ts.localPosition;
+		var camPos = cameraTransform.localPosition;
 		camPos.y = 0f;
-		ts.localPosition += Vector3.up * CarSwitchCameraOffset;
+		cameraTransform.localPosition += Vector3.up * CarSwitchCameraOffset;
 		
-		iTween.MoveTo(ts.gameObject, iTween.Hash(
+		iTween.MoveTo(cameraTransform.gameObject, iTween.Hash(
 			"position", camPos,
 			"islocal",true,
 			"time", CarSwitchTime
@@ -111,14 +110,14 @@ public class MainCameraController : PrefabSingleton<MainCameraController>
 
 	private void SwitchDeviationTarget()
 	{
-		var m = Random.Range(0, 100);
+		var roll = Random.Range(0, 100);
 		if(_deviationTarget == 0)
 		{
 			
-			var curPow = m > 50 ? deviationPower : (-deviationPower);
+			var curPow = roll > 50 ? deviationPower : (-deviationPower);
 			_deviationTarget = _camera.orthographicSize * curPow / 10f;
 		}
-		else if (m > 50)
+		else if (roll > 50)
 		{
 			_deviationTarget = 0f;
 		}
@@ -126,25 +125,23 @@ public class MainCameraController : PrefabSingleton<MainCameraController>
 
 	private float CalculateTargetX()
 	{
-		switch (cameraMod)
+		switch (_cameraMode)
 		{
 			case CameraMode.Base:
 				return 0;
 
 			case CameraMode.RandomDeviation:
 				var orthSize = _camera.orthographicSize / 5f;
-				var next = Mathf.MoveTowards(_targetCameraX, _deviationTarget, Time.deltaTime * deviationSpeed * orthSize);
-				return next;
+				return Mathf.MoveTowards(_targetCameraX, _deviationTarget, Time.deltaTime * deviationSpeed * orthSize);
 
 			case CameraMode.FollowPlayer:
 				var playerView = PlayerCar.GetInstance._playerCarView;
 				var playerX = playerView.transform.position[0];
-				var next1 = Mathf.Lerp(_targetCameraX, playerX, Time.deltaTime * CameraFollowXSpeed);
-				return next1;
+				return Mathf.Lerp(_targetCameraX, playerX, Time.deltaTime * CameraFollowXSpeed);
 
 		}
 
-		Debug.LogWarning("cameraMod not assigned!");
+		Debug.LogWarning("_cameraMode not assigned!");
 
 		return 0;
 	}

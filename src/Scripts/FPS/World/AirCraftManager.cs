@@ -34,10 +34,10 @@ public class AirCraftManager : UnitySingleton<AirCraftManager>
 			return;
 		}
 
-		StartCoroutine (AnimationPlayCourotine (target, delay));
+		StartCoroutine (PlayAnimationAfterDelay (target, delay));
 	}
 
-	private IEnumerator AnimationPlayCourotine (Animator target, float delay)
+	private IEnumerator PlayAnimationAfterDelay (Animator target, float delay)
 	{
 		yield return new WaitForSeconds (delay);
 		if(PlayerCar.GetInstance.HasNitroEffects)

@@ -16,10 +16,9 @@ public class DoodadRandomizer : MonoBehaviour
     void OnEnable()
     {
         int rand = UnityEngine.Random.Range(0, 100);
-        bool yes = rand < deactivateChance;
 
         //make my object invisible
-        if (yes)
+        if (rand < deactivateChance)
         {
             gameObject.SetActive(false);
         }

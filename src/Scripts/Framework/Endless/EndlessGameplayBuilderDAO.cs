@@ -15,7 +15,7 @@ public class EndlessGameplayBuilderDAO
     private Pattern _firstPattern;
     private Pattern _lastPattern;
 
-    private RoadZone _targerRoadZone;
+    private RoadZone _targetRoadZone;
     private System.Random _random = new System.Random();
 
     private List<RaceSituation> tempAllSituations = new List<RaceSituation>();
@@ -104,13 +104,13 @@ public class EndlessGameplayBuilderDAO
         var xElements = xGameplay.Elements();
         _firstPattern = null;
         _lastPattern = null;
-        _targerRoadZone = roadZone;
+        _targetRoadZone = roadZone;
 
         CreatePatterns(xElements, string.Empty, false);
 
         CheckForTransitionPattern(_lastPattern, _firstPattern);
 
-        _targerRoadZone = null;
+        _targetRoadZone = null;
         _firstPattern = null;
         _lastPattern = null;
     }
@@ -134,13 +134,11 @@ public class EndlessGameplayBuilderDAO
                     switch (xElement.Name.LocalName)
                     {
                         case "Pattern":
-                            var xPattern = xElement;
-                            ReadPatternXML(xPattern, patternGroupName);
+                            ReadPatternXML(xElement, patternGroupName);
                             break;
 
                         case "PatternGroup":
-                            var xPatternGroup = xElement;
-                            ReadPatternGroupXML(xPatternGroup, patternGroupName);
+                            ReadPatternGroupXML(xElement, patternGroupName);
                             break;
 
                         default:
@@ -190,7 +188,7 @@ public class EndlessGameplayBuilderDAO
         }
 
         bool randomize = true;
-        int patternCounter = -1;
+        int patternMax = -1;
 
         XAttribute xRand = xPatternGroup.Attribute("rand");
         if (xRand != null)
@@ -201,10 +199,10 @@ public class EndlessGameplayBuilderDAO
         XAttribute xCount = xPatternGroup.Attribute("count");
         if (xCount != null)
         {
-            patternCounter = int.Parse(xCount.Value);
+            patternMax = int.Parse(xCount.Value);
         }
 
-        CreatePatterns(xPatternGroup.Elements(), _patternGroupName, randomize, patternCounter);
+        CreatePatterns(xPatternGroup.Elements(), _patternGroupName, randomize, patternMax);
     }
 
     private void CheckForTransitionPattern(Pattern prevPattern, Pattern currentPattern)
@@ -221,10 +219,10 @@ public class EndlessGameplayBuilderDAO
     private Pattern CreateTransitionPattern(Pattern currentPattern, Pattern prevPattern)
     {
         string name = "transition pattern: '" + prevPattern.Id + " - " + currentPattern.Id + "'";
-        Pattern patter = new Pattern(name, false, LaneClass._4, prevPattern.RoadZone, Pattern.OrderedDayState.None, Pattern.OrderWeather.None);
+        Pattern transitionPattern = new Pattern(name, false, LaneClass._4, prevPattern.RoadZone, Pattern.OrderedDayState.None, Pattern.OrderWeather.None);
         RaceSituation situation = _situationManager.GetFirstSituation(LaneClass._4);
-        patter.AddSituation(situation);
-        return patter;
+        transitionPattern.AddSituation(situation);
+        return transitionPattern;
     }
 
     private Pattern CreatePattern(XElement xPattern, string patternGroupId)
@@ -300,7 +298,7 @@ public class EndlessGameplayBuilderDAO
                 break;
         }
 
-        Pattern pattern = new Pattern(patternId, isRand, laneClass, _targerRoadZone, orderedDayState, orderedWeather);
+        Pattern pattern = new Pattern(patternId, isRand, laneClass, _targetRoadZone, orderedDayState, orderedWeather);
 
         CreateSituations(xPattern, pattern);
         CheckPatternAir(xPattern, pattern);
@@ -482,7 +480,6 @@ public class EndlessGameplayBuilderDAO
             System.IO.Directory.CreateDirectory(dirName);
         }
 
-        string path = dirName + "/" + fileName + ".xml";
-        return path;
+        return dirName + "/" + fileName + ".xml";
     }
 }

@@ -34,27 +34,26 @@ public class PatternWorker
 
     internal RaceSituation CreateNextSituation()
     {
-        RaceSituation rs = null;
-        int ind = 0;
+        RaceSituation situation = null;
+        int index = 0;
         if (_isRand)
         {
-            ind = UnityEngine.Random.Range(0, _situations.Count);
+            index = UnityEngine.Random.Range(0, _situations.Count);
         }
-        rs = _situations[ind];
-        _situations.Remove(rs);
+        situation = _situations[index];
+        _situations.Remove(situation);
 
-        if (rs == null)
+        if (situation == null)
         {
             Debug.LogError("Missing race situation in _situations list!");
             return null;
         }
 
-        RaceSituation orderedSituation = rs;
-        rs.gameObject.SetActive(true);
-        orderedSituation.TargetRoadZone = _roadZone;
-        orderedSituation.orderedWeather = _ordereredWeather;
-        orderedSituation.orderedDayState = _orderDayState;
-        return orderedSituation;
+        situation.gameObject.SetActive(true);
+        situation.TargetRoadZone = _roadZone;
+        situation.orderedWeather = _ordereredWeather;
+        situation.orderedDayState = _orderDayState;
+        return situation;
     }
 
     internal void Order(Pattern p)

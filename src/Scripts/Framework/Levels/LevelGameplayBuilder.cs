@@ -26,28 +26,28 @@ public class LevelGameplayBuilder : GameplayBuilder
 
     private void CreateLevelPatterns(int targetLevel)
     {
-        LevelParametersGenerator plg = new LevelParametersGenerator();
-        plg.hard2LanesChance = hard2LanesChance;
+        LevelParametersGenerator parametersGenerator = new LevelParametersGenerator();
+        parametersGenerator.hard2LanesChance = hard2LanesChance;
         GameConfig gc = UnitySingleton<GameConfig>.GetInstance;
         if (targetLevel < gc.MaxLevelsAnchorLevel)
         {
-            plg.maxLevelSize = gc.MaxLevelSizeBeforeAnchorLevel;
+            parametersGenerator.maxLevelSize = gc.MaxLevelSizeBeforeAnchorLevel;
         }
         else
         {
-            plg.maxLevelSize = gc.MaxLevelSizeAfterAnchorLevel;
+            parametersGenerator.maxLevelSize = gc.MaxLevelSizeAfterAnchorLevel;
         }
-        plg.Generate(targetLevel);
-        LevelSize = plg.LevelSize;
+        parametersGenerator.Generate(targetLevel);
+        LevelSize = parametersGenerator.LevelSize;
 
-        LevelPatternsGenerator lpg = new LevelPatternsGenerator();
-        lpg.LevelType = plg.LevelType;
-        lpg.TargetLevel = targetLevel;
-        lpg.Seed = plg.Seed;
-        lpg.LevelSize = plg.LevelSize;
-        lpg.TargetTimeScale = plg.TimeScale;
-        lpg.CHANCE_2_LANES = Chance2Lanes;
-        lpg.Generate(this);
+        LevelPatternsGenerator patternsGenerator = new LevelPatternsGenerator();
+        patternsGenerator.LevelType = parametersGenerator.LevelType;
+        patternsGenerator.TargetLevel = targetLevel;
+        patternsGenerator.Seed = parametersGenerator.Seed;
+        patternsGenerator.LevelSize = parametersGenerator.LevelSize;
+        patternsGenerator.TargetTimeScale = parametersGenerator.TimeScale;
+        patternsGenerator.CHANCE_2_LANES = Chance2Lanes;
+        patternsGenerator.Generate(this);
     }
 
     public override bool HasWorldEnded

@@ -25,10 +25,9 @@ internal class LevelParametersGenerator
         TimeScale = GetTimeScaleByLevel(targetLevel, LevelSize);    //get speedScale
     }
 
-    private LevelType GenerateLevelType(int TargetLevel)
+    private LevelType GenerateLevelType(int targetLevel)
     {
-        LevelType levelType = LevelType.Simple;
-        return levelType;
+        return LevelType.Simple;
     }
 
     private int GetLevelSizeByLevel(int targetLevel)
@@ -38,9 +37,8 @@ internal class LevelParametersGenerator
             return 2 + targetLevel / 2;
         }
 
-        int minDifficult = 5;
-        int maxDifficult = maxLevelSize;
-        return _randomizer.Next(minDifficult, maxDifficult);
+        int minLevelSize = 5;
+        return _randomizer.Next(minLevelSize, maxLevelSize);
     }
 
     private float GetTimeScaleByLevel(int level, int levelSize)
@@ -85,8 +83,6 @@ internal class LevelParametersGenerator
 
         int intRandTimeScale = _randomizer.Next(intMinTimeScale, intMaxTimeScale);
 
-        float randTimeScale = intRandTimeScale / 100f;
-
-        return randTimeScale;
+        return intRandTimeScale / 100f;
     }
 }

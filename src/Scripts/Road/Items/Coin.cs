@@ -10,8 +10,8 @@ namespace PrireRel.Loot
 		protected override void OnTakenByPlayer (PlayerCar car)
 		{
 			if (coinTakenEffectPrefab) {
-				GameObject particleObject = Instantiate (coinTakenEffectPrefab) as GameObject;
-				particleObject.transform.position = ((Component)MyCarView).transform.position;
+				GameObject particleObject = Instantiate (coinTakenEffectPrefab);
+				particleObject.transform.position = MyCarView.transform.position;
 			}
 			car.TakeCoin (this, 1);
 		}

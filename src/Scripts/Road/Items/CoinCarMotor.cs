@@ -4,18 +4,14 @@ public class CoinCarMotor : CarMotor {
 
 	protected override void UpdateSpeed()
 	{
-		var curVelocity = (Vector2)MotorVelocity;
-		var curVelocity2 = (Vector2)MotorVelocity;
+		var targetVelocity = (Vector2)MotorVelocity;
+		var prevVelocity = (Vector2)MotorVelocity;
 		
-		curVelocity[1] = CalculateStraightSpeed;
-		
-		var curLane = transform.position[0];
-		var targetMod = _targetValueLane - curLane;
-		var turnRideSpeed = CalculateTurnRideSpeed();
+		targetVelocity[1] = CalculateStraightSpeed;
 		
 		transform.position = new Vector3(_targetValueLane, transform.position.y, transform.position.z);
-		curVelocity[0] = 0;
+		targetVelocity[0] = 0;
 		
-		SetVelocity(curVelocity, curVelocity2);
+		SetVelocity(targetVelocity, prevVelocity);
 	}
 }

@@ -25,11 +25,11 @@ public class Letter : LootItem
     }
 
     public void SpawnEffect(Letter letterTarget) {
-         GameObject particleObject = Instantiate(LetterTakenEffect)as GameObject;
-         Vector3 temp = letterTarget.MyCarView.transform.position;
+         GameObject particleObject = Instantiate(LetterTakenEffect);
+         Vector3 effectPosition = letterTarget.MyCarView.transform.position;
 
-         temp.z = PlayerCar.GetInstance.MyCarView.transform.position.z + 0.1f;
-         particleObject.transform.position = temp;
+         effectPosition.z = PlayerCar.GetInstance.MyCarView.transform.position.z + 0.1f;
+         particleObject.transform.position = effectPosition;
     
         Destroy(particleObject, 10f); 
     }

@@ -5,7 +5,7 @@ namespace PrireRel.Road
 	public class ResizableRoadBlock : RoadBlock
 	{
 	    public float RoadBlockSpawnOffset = 0;
-		public float RoadBlockSize = 20;
+		public float RoadBlockSize = ROAD_LENGTH;
 	    public override float SpawnOffset
 	    {
 	        get { return RoadBlockSpawnOffset; }

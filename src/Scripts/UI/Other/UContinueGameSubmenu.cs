@@ -71,8 +71,8 @@ public class UContinueGameSubmenu : UISubmenu
             string localizeBase = localization.GetLocalizedText("x_percent_completed");
             int currentScore = world.CurrentPlayerCar.Score;
             int victoryScore = (int)world.LevelVictoryScore;
-            int proc = 100 * currentScore / victoryScore;
-            string localizedFormat = string.Format(localizeBase, proc);
+            int percentCompleted = 100 * currentScore / victoryScore;
+            string localizedFormat = string.Format(localizeBase, percentCompleted);
             levelPassedText.text = localizedFormat;
         }
     }
@@ -119,9 +119,9 @@ public class UContinueGameSubmenu : UISubmenu
         string localized = LocalizationData.Entity.GetLocalizedText("Coins");
         string formatted = string.Format(localized, cost);
 
-        foreach (Text collectTexts in payMoneyTexts)
+        foreach (Text payMoneyText in payMoneyTexts)
         {
-            collectTexts.text = formatted;
+            payMoneyText.text = formatted;
         }
     }
 

@@ -2,7 +2,7 @@ using PrireRel.Road;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class UCurrentSitationLabel : MonoBehaviour
+public class UCurrentSituationLabel : MonoBehaviour
 {
     Text _label;
     PlayerCar _playerCar;

@@ -5,29 +5,29 @@ using UnityEngine.UI;
 public class UScoreLabel : MonoBehaviour
 {
 	public Text text;
-	private PlayerCar c;
+	private PlayerCar _playerCar;
 	private WorldManager _worldManager;
 
 	private void Start ()
 	{
 		_worldManager = UnitySingleton<WorldManager>.GetInstance;
-		_worldManager.FireOnGameLaunched (SetupScoreCheker);
+		_worldManager.FireOnGameLaunched (SetupScoreChecker);
 	}
 
-	private void SetupScoreCheker ()
+	private void SetupScoreChecker ()
 	{
-		c = PlayerCar.GetInstance;
+		_playerCar = PlayerCar.GetInstance;
 		DisplayActualScore ();
-		c.onScoreChanged += DisplayActualScore;
+		_playerCar.onScoreChanged += DisplayActualScore;
 	}
 
 	private void DisplayActualScore ()
 	{
 		if (_worldManager.IsEndlessGame) {
-			text.text = String.Format ("{0}", c.Score);
+			text.text = String.Format ("{0}", _playerCar.Score);
 		} else {
 			var targetScore = (int)_worldManager.LevelVictoryScore;
-			text.text = String.Format ("{0}/{1}", c.Score, targetScore);
+			text.text = String.Format ("{0}/{1}", _playerCar.Score, targetScore);
 		}
 	}
 }
