@@ -40,8 +40,7 @@ namespace PrireRel.Situation
                 gameObject.SetActive(false);
                 return;
             }
-            var use = ShouldSpawn(roadManager);
-            if (use)
+            if (ShouldSpawn(roadManager))
             {
                 var pos = roadBlock.transform.position;
                 var actualOffset = CalculateActualOffset(situation);
@@ -53,14 +52,14 @@ namespace PrireRel.Situation
         private bool GoodSpawnPos()
         {
             var good = true;
-            var w = UnitySingleton<WorldManager>.GetInstance;
-            if (w.IsLevelGame)
+            var worldManager = UnitySingleton<WorldManager>.GetInstance;
+            if (worldManager.IsLevelGame)
             {
                 var finishLine = UnitySingleton<LevelFinishRenderer>.GetInstance;
-                var playerPos = w.CurrentPlayerCar.transform.position.y;
+                var playerPos = worldManager.CurrentPlayerCar.transform.position.y;
                 var mapPos = transform.position.y;
-                var finishZPos = finishLine.transform.position.y;
-                if (mapPos > finishZPos + 5f)
+                var finishY = finishLine.transform.position.y;
+                if (mapPos > finishY + 5f)
                 {
                     return false;
                 }
@@ -78,9 +77,9 @@ namespace PrireRel.Situation
             {
                 if (UnitySingleton<GlobalSpawnChance>.HasInstance)
                 {
-                    var globalPerc = UnitySingleton<GlobalSpawnChance>.GetInstance;
-                    var multiplie = globalPerc.GetGlobalSpawnChance;
-                    spawnChance = (int)(spawnChance * multiplie);
+                    var globalSpawnChance = UnitySingleton<GlobalSpawnChance>.GetInstance;
+                    var multiplier = globalSpawnChance.GetGlobalSpawnChance;
+                    spawnChance = (int)(spawnChance * multiplier);
                 }
                 else
                 {

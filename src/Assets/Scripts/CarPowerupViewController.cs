@@ -13,18 +13,18 @@ public class CarPowerupViewController : MonoBehaviour
     {
         get
         {
-            VFXManager player = UnitySingleton<VFXManager>.GetInstance;
+            VFXManager vfxManager = UnitySingleton<VFXManager>.GetInstance;
             if (this.powerupType == PrireRel.Perk.EPowerup.DoubleCoin)
             {
-                return player.DoubleCoinLoopVFX;
+                return vfxManager.DoubleCoinLoopVFX;
             }
             else if (this.powerupType == PrireRel.Perk.EPowerup.Magnet)
             {
-                return player.MagnetLoopVFX;
+                return vfxManager.MagnetLoopVFX;
             }
             else if (this.powerupType == PrireRel.Perk.EPowerup.Shield)
             {
-                return player.TankLoopVFX;
+                return vfxManager.TankLoopVFX;
             }
             else
             {
@@ -37,8 +37,8 @@ public class CarPowerupViewController : MonoBehaviour
     {
         this.transform.parent = this.myCar.MyCarView.transform;
         PowerupController perkController = this.myCar.GetPerkController(this.powerupType);
-        perkController.onPowerupStartedEvent.AddListener(new UnityAction(this.OnPowerupStarted));
-        perkController.onPowerupEndedEvent.AddListener(new UnityAction(this.OnPowerupEnded));
+        perkController.onPowerupStartedEvent.AddListener(OnPowerupStarted);
+        perkController.onPowerupEndedEvent.AddListener(OnPowerupEnded);
     }
 
     private void OnPowerupStarted()

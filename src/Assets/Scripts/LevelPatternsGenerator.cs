@@ -128,9 +128,6 @@ public class LevelPatternsGenerator
     void SetupParameters()
     {
         int size = LevelSize + 3;
-        float situations2Count = situation2Names.Length;
-        float situations4Count = situation4Names.Length;
-        float sitProportion = situations2Count / situations4Count;
         _situationsTotal = size;
     }
 
@@ -151,13 +148,6 @@ public class LevelPatternsGenerator
 
     private BuildPattern GetBuildPattern()
     {
-        int totalLevels = 10;
-        int i = TargetLevel;
-
-        if (i > totalLevels)
-        {
-            i = i % totalLevels;
-        }
         return CreateCityRoad;
     }
 
@@ -482,17 +472,17 @@ public class LevelPatternsGenerator
         return _roadRandomizer.Next(0, 100) < 50;
     }
 
-    int GetPseudorandomInt(int next)
+    int GetPseudorandomInt(int range)
     {
-        return _roadRandomizer.Next() % next;
+        return _roadRandomizer.Next() % range;
     }
     bool _airplaneSpawned;
     bool _switchedToCoreRZ;
     private void CreatePattern(string patternId, LaneClass actualLaneClass, LaneClass prevLaneClass, PrireRel.Road.RoadZone targetRoadZone, int numSituations)
     {
         targetRoadZone.CheckCorrectRoadBlocks();
-        Pattern patt = new Pattern(patternId, false, actualLaneClass, targetRoadZone, Pattern.OrderedDayState.None, Pattern.OrderWeather.None);
-        _gameplay.AddPattern(patt);
+        Pattern pattern = new Pattern(patternId, false, actualLaneClass, targetRoadZone, Pattern.OrderedDayState.None, Pattern.OrderWeather.None);
+        _gameplay.AddPattern(pattern);
 
         string[] sitNames;
         if (actualLaneClass == LaneClass._2)
@@ -509,11 +499,11 @@ public class LevelPatternsGenerator
         {
             for (int j = 0; j < 10; j++)
             {
-                bool worked = CreateSituation(patt, actualLaneClass, sitNames);
-                if (worked) break;
+                bool created = CreateSituation(pattern, actualLaneClass, sitNames);
+                if (created) break;
             }
         }
-        SetupAirplaneForPattern(patt);
+        SetupAirplaneForPattern(pattern);
     }
 
     void SetupAirplaneForPattern(Pattern pattern)

@@ -17,13 +17,11 @@ namespace PrireRel.Situation
 
         protected override void ProcessSpawn(RoadManager roadManager, RoadBlock roadBlock, RaceSituation situation, Vector3 position)
         {
-            Vector3 spawnPos = position;
-
             var content = PrefabSingleton<ContentStorage>.GetInstance;
             
             var itemPrefab = GetPrefab(content);
 
-            var newLoot = Resources.ResourcesManager.GetInstance.Spawn(itemPrefab, spawnPos, Quaternion.identity);
+            Resources.ResourcesManager.GetInstance.Spawn(itemPrefab, position, Quaternion.identity);
         }
     }
 

@@ -5,9 +5,9 @@ using UnityEngine;
 
 public class PlayerCarView : CarView
 {
-    private BlinkingSprite[] bs;
+    private BlinkingSprite[] _blinkingSprites;
 
-    private PlayerCar pc;
+    private PlayerCar _playerCar;
 
     private bool playerCarDisabled;
 
@@ -18,60 +18,60 @@ public class PlayerCarView : CarView
     public override void InitComponents(BaseFlyweightCar owner)
     {
         base.InitComponents(owner);
-        this.bs = base.GetComponentsInChildren<BlinkingSprite>(true);
-        this.pc = this._ownerTransform.GetComponent<PlayerCar>();
-        this.pc.onCarStartImmortal += new Action(this.OnBecomeImmortal);
-        this.pc.onCarEndImmortal += new Action(this.OnStoppedImmortal);
-        pc._playerCarView = this;
+        this._blinkingSprites = base.GetComponentsInChildren<BlinkingSprite>(true);
+        this._playerCar = this._ownerTransform.GetComponent<PlayerCar>();
+        this._playerCar.onCarStartImmortal += OnBecomeImmortal;
+        this._playerCar.onCarEndImmortal += OnStoppedImmortal;
+        _playerCar._playerCarView = this;
     }
 
     protected void OnBecomeImmortal()
     {
-        for (int i = 0; i < this.bs.Length; i++)
+        for (int i = 0; i < this._blinkingSprites.Length; i++)
         {
-            BlinkingSprite blinkingSprite = this.bs[i];
+            BlinkingSprite blinkingSprite = this._blinkingSprites[i];
             blinkingSprite.IsBlinking = true;
         }
     }
 
     protected void OnStoppedImmortal()
     {
-        for (int i = 0; i < this.bs.Length; i++)
+        for (int i = 0; i < this._blinkingSprites.Length; i++)
         {
-            BlinkingSprite blinkingSprite = this.bs[i];
+            BlinkingSprite blinkingSprite = this._blinkingSprites[i];
             blinkingSprite.IsBlinking = false;
         }
     }
 
     protected override void UpdatePosition()
     {
-        Vector3 a = this._ownerTransform.transform.position + this._offset;
-        float playerXSmoothSpeed = this.pc.playerXSmoothSpeed;
-        float num = this._positionSpeedUpdate;
+        Vector3 targetPosition = this._ownerTransform.transform.position + this._offset;
+        float playerXSmoothSpeed = this._playerCar.playerXSmoothSpeed;
+        float ySmoothSpeed = this._positionSpeedUpdate;
         if (!this._ownerCar.IsAlive)
         {
             playerXSmoothSpeed = this._positionUpdateDeathSpeed;
-            num = this._positionUpdateDeathSpeed;
+            ySmoothSpeed = this._positionUpdateDeathSpeed;
         }
         Vector3 position = base.transform.position;
-        position[0] = Mathf.Lerp(position[0], a[0], WorldManager.GetInstance.DeltaTime * playerXSmoothSpeed);
+        position[0] = Mathf.Lerp(position[0], targetPosition[0], WorldManager.GetInstance.DeltaTime * playerXSmoothSpeed);
         if (yPositionByOwner)
         {
-            float deltaTime = WorldManager.GetInstance.DeltaTime * num;
+            float deltaTime = WorldManager.GetInstance.DeltaTime * ySmoothSpeed;
 
             deltaTime = Time.deltaTime *30;
             _offset.y += deltaTime;
-            position[1] = Mathf.Lerp(position[1], a[1],  deltaTime);
+            position[1] = Mathf.Lerp(position[1], targetPosition[1],  deltaTime);
 
         }
         else
-            position[1] = Mathf.Lerp(position[1], a[1], WorldManager.GetInstance.DeltaTime * num);
-        position[2] = a[2];
+            position[1] = Mathf.Lerp(position[1], targetPosition[1], WorldManager.GetInstance.DeltaTime * ySmoothSpeed);
+        position[2] = targetPosition[2];
         base.transform.position = position;
         base.transform.rotation = this._ownerTransform.transform.rotation;
     }
 
-    internal void PlayDissappear()
+    internal void PlayDisappear()
     {
         playerCarDisabled = true;
         GameObject clone = Instantiate(gameObject);
@@ -80,7 +80,7 @@ public class PlayerCarView : CarView
         clone.AddComponent<PlayerCarViewClone>();
 
         _ownerCar.CarCollider.enabled = false;
-        for (int i = 0; i < mySpriteRenderes.Length; i++)
+        for (int i = 0; i < MySpriteRenderers.Length; i++)
         {
             SpriteRenderer s = _mySpriteRenderers[i];
             s.enabled = false;
@@ -97,7 +97,7 @@ public class PlayerCarView : CarView
     }
 
 
-    protected SpriteRenderer[] mySpriteRenderes
+    protected SpriteRenderer[] MySpriteRenderers
     {
         get
         {
@@ -118,12 +118,12 @@ public class PlayerCarView : CarView
         Destroy(gameObject);
     }
 
-    internal void OnPlayerCarStartedAppearence()
+    internal void OnPlayerCarStartedAppearance()
     {
         yPositionByOwner = true;
     }
 
-    internal void OnPlayerCarEndedAppearence()
+    internal void OnPlayerCarEndedAppearance()
     {
         yPositionByOwner = false;
     }

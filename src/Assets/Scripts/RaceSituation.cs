@@ -83,14 +83,14 @@ namespace PrireRel.Situation
         private bool GoodSpawnPos()
         {
             var good = true;
-            var w = UnitySingleton<WorldManager>.GetInstance;
-            if (w.IsLevelGame)
+            var worldManager = UnitySingleton<WorldManager>.GetInstance;
+            if (worldManager.IsLevelGame)
             {
                 var finishLine = UnitySingleton<LevelFinishRenderer>.GetInstance;
-                var playerPos = w.CurrentPlayerCar.transform.position.y;
+                var playerPos = worldManager.CurrentPlayerCar.transform.position.y;
                 var mapPos = transform.position.y;
-                var finishZPos = finishLine.transform.position.y;
-                if (mapPos > finishZPos + 5f)
+                var finishY = finishLine.transform.position.y;
+                if (mapPos > finishY + 5f)
                 {
                     return false;
                 }
@@ -100,8 +100,7 @@ namespace PrireRel.Situation
 
         internal RaceSituation Clone()
         {
-            var newObj = Instantiate(this).GetComponent<RaceSituation>();
-            return newObj;
+            return Instantiate(this).GetComponent<RaceSituation>();
         }
     }
 

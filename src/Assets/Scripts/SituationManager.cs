@@ -34,10 +34,9 @@ namespace PrireRel.Situation
 
         public RaceSituation FindSituation(string sName, LaneClass LaneCount)
         {
-            var _list = allSituations;
-            for (int i = 0; i < _list.Count; i++)
+            for (int i = 0; i < allSituations.Count; i++)
             {
-                var sit = _list[i];
+                var sit = allSituations[i];
                 if (sit == null)
                 {
                     Debug.LogWarning("Please refresh situations list! Click the refresh button");
@@ -72,9 +71,7 @@ namespace PrireRel.Situation
 
         public bool HasSituationWithName(string sName, LaneClass LaneCount)
         {
-            var s = FindSituation(sName, LaneCount);
-            var hasSituation = !object.Equals(s, null);
-            return hasSituation;
+            return !object.Equals(FindSituation(sName, LaneCount), null);
         }
 
         public void RefreshSituationsArray()

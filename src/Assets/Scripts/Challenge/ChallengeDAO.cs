@@ -28,8 +28,8 @@ namespace PrireRel.Challenges
         private List<BaseChallenge> ReadChallenges(XDocument xml)
         {
             List<BaseChallenge> challenges = new List<BaseChallenge>();
-            var xGameRoom = xml.Root;
-            var xChallenges = xGameRoom.Elements("Challenge");
+            var xRoot = xml.Root;
+            var xChallenges = xRoot.Elements("Challenge");
             foreach (var xChallenge in xChallenges)
             {
                 BaseChallenge challenge = Read(xChallenge);

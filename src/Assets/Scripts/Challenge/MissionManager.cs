@@ -78,12 +78,12 @@ namespace PrireRel.Challenges
             }
             _playerAccount = PlayerAccount.GetOrCreateInstance;
             name += " inited";
-            ChallengeDAO readFromXML = new ChallengeDAO();
-            allChallenges = readFromXML.Read(challengesSource);
+            ChallengeDAO challengeDao = new ChallengeDAO();
+            allChallenges = challengeDao.Read(challengesSource);
 
             InitCurrentChallenge();
         }
-        protected override void OnSceneLoaded(Scene arg0, LoadSceneMode arg1)
+        protected override void OnSceneLoaded(Scene scene, LoadSceneMode mode)
         {
             OnSceneStart();
         }

@@ -40,12 +40,6 @@ public class DifficultyManager : UnitySingleton<DifficultyManager>, IDataStorage
 
     public void Init(DataStorage dataStorage)
     {
-        string defDifficulty = "";
-        if (difficultySetups.Length > 0)
-        {
-            defDifficulty = difficultySetups[0].id;
-        }
-
         _prevDifficulty = new StoredStringValue("_prevDifficulty", dataStorage, "");
         _gameLaunchAmount = new StoredIntValue("_gameLaunchAmount", dataStorage, 0);
 

@@ -19,7 +19,7 @@ namespace PrireRel.GameManagement
             IsEndlessGame = true;
         }
 
-        protected override void OnSceneLoaded(Scene arg0, LoadSceneMode arg1)
+        protected override void OnSceneLoaded(Scene scene, LoadSceneMode mode)
         {
             var playerAcc = PlayerAccount.GetInstance;
 

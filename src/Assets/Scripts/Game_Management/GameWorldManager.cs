@@ -50,8 +50,7 @@ public class GameWorldManager : WorldManager
 
         if (IsLevelGame && levelGameplayBuilder.Inited)
         {
-            var ret = levelGameplayBuilder.GetNextPseudorandomInt(range);
-            return ret;
+            return levelGameplayBuilder.GetNextPseudorandomInt(range);
         } else
         {
             return base.GetNextPseudorandomInt(range);
@@ -62,8 +61,7 @@ public class GameWorldManager : WorldManager
     {
         if (IsLevelGame && levelGameplayBuilder.Inited)
         {
-            var ret = _roadBlocksRandomizer.Next(range);
-            return ret;
+            return _roadBlocksRandomizer.Next(range);
         }
         else
         {

@@ -24,20 +24,20 @@ public class PlayerCarsContentStorage : PrefabSingleton<PlayerCarsContentStorage
         return GetFirstPlayerCarPrefab();
     }
 
-    public void CalculateLockedPlayerCarsNum(out int locked, out int total )
+    public void CalculateUnlockedPlayerCarsNum(out int unlocked, out int total )
     {
-        int num = 1;//0 is default car
+        int unlockedCount = 1;//0 is default car
         for (int i = 0; i < playerCarPrefabs.Length; i++)
         {
             PlayerCar car = playerCarPrefabs[i];
             bool isPurchased = PrireRel.Account.PlayerAccount.GetOrCreateInstance.GetIsCarPurchased(car).Value;
             if (isPurchased)
             {
-                num++;
+                unlockedCount++;
             }
         }
 
-        locked = num;
+        unlocked = unlockedCount;
         total = playerCarPrefabs.Length;
     }
 }

@@ -30,7 +30,7 @@ namespace PrireRel.Resources
             myFlyweights.ForEach(f => { if (!f.IsDisposed) Dispose(f); });
         }
 
-        protected override void OnSceneLoaded(Scene arg0, LoadSceneMode arg1)
+        protected override void OnSceneLoaded(Scene scene, LoadSceneMode mode)
         {
             myFlyweights.ForEach(f => { if (!f.IsDisposed) Dispose(f); });
         }
@@ -45,18 +45,6 @@ namespace PrireRel.Resources
 
         void PerformInit()
         {
-            int roadStartPoolSize, carStartPoolSize;
-            if (USE_OBJECT_POOL)
-            {
-                roadStartPoolSize = 5;
-                carStartPoolSize = 3;
-            }
-            else
-            {
-                roadStartPoolSize = 1;
-                carStartPoolSize = 1;
-            }
-
             _objectPool = new Dictionary<FlyweightBehaviour, Queue<FlyweightBehaviour>>();
         }
 
@@ -186,7 +174,7 @@ namespace PrireRel.Resources
             }
             else
             {
-                spawnedInstance = (T)Instantiate(prefab, position, rotation);
+                spawnedInstance = Instantiate(prefab, position, rotation);
 
                 bool itemIsFlyweight = spawnedInstance.IsFlyweightClass;
                 if (USE_OBJECT_POOL && itemIsFlyweight)

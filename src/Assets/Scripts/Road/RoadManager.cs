@@ -138,8 +138,7 @@ public class RoadManager : UnitySingleton<RoadManager>
     {
         get
         {
-            RoadBlock lowest = _actualRoadBlocks[0];
-            return lowest;
+            return _actualRoadBlocks[0];
         }
     }
 

@@ -25,7 +25,7 @@ public class UCarsUnlocked : UILocalizer
 
         int current, total;
 
-        PrefabSingleton<PlayerCarsContentStorage>.GetInstance.CalculateLockedPlayerCarsNum(out current, out total);
+        PrefabSingleton<PlayerCarsContentStorage>.GetInstance.CalculateUnlockedPlayerCarsNum(out current, out total);
 
         total = GetShopCarsTotalCount();
 
@@ -42,7 +42,7 @@ public class UCarsUnlocked : UILocalizer
     {
          int current, total;
 
-        PrefabSingleton<PlayerCarsContentStorage>.GetInstance.CalculateLockedPlayerCarsNum(out current, out total);
+        PrefabSingleton<PlayerCarsContentStorage>.GetInstance.CalculateUnlockedPlayerCarsNum(out current, out total);
         total = GetShopCarsTotalCount();
         if(prevCarsUnlocked != current)
         {

@@ -443,7 +443,7 @@ private void GotoMainMenu()
 
 
         performingPlayerCarSpawn = true;
-        newPlayerCar.StartAppearence(prevCar, () =>
+        newPlayerCar.StartAppearance(prevCar, () =>
         {
             performingPlayerCarSpawn = false;
             SetPlayerCar(newPlayerCar);

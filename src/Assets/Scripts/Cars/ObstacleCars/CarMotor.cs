@@ -36,7 +36,7 @@ public class CarMotor : MonoBehaviour
     protected float _targetValueLane = 0;
 	protected float _laneHorizontal = 0;
     protected Vector2  _curspeed;
-    private float _prevCheckSpeedTime;
+    private float _timeSinceSpeedCheck;
 
     public static bool usePhysics = true;
     internal static bool UPDATE_TRANSFORM_BY_PHYSICS = true;
@@ -63,9 +63,9 @@ public class CarMotor : MonoBehaviour
     [HideInInspector]
     public float maxX;
 
-    public void InitComponents(BaseFlyweightCar c)
+    public void InitComponents(BaseFlyweightCar owner)
     {
-        _owner = c;
+        _owner = owner;
         _boxCollider = GetComponent<BoxCollider2D>();
         if (_boxCollider)
         {
@@ -84,7 +84,7 @@ public class CarMotor : MonoBehaviour
         _curspeed = Vector2.zero;
         _timeManager = SceneTimeManager.GetInstance;
         _checkSpeedDeltaTime = 0.03f;
-        _prevCheckSpeedTime = 0;
+        _timeSinceSpeedCheck = 0;
         _targetValueLane = 0;
         _laneHorizontal = 0;
         _straightSpeed = 0;
@@ -229,8 +229,7 @@ public class CarMotor : MonoBehaviour
     {
         get
         {
-            float straightSpeed = _straightSpeed * (_movingDirectionOppositePlayer ? -1f : 1f) * _speedManager.SpeedModif;
-            return straightSpeed;
+            return _straightSpeed * (_movingDirectionOppositePlayer ? -1f : 1f) * _speedManager.SpeedModif;
         }
     }
     protected virtual void UpdateSpeed()
@@ -394,14 +393,14 @@ public class CarMotor : MonoBehaviour
             CalculateRotation();
         }
         
-        if (_prevCheckSpeedTime > checkSpeedDeltaTime)
+        if (_timeSinceSpeedCheck > checkSpeedDeltaTime)
         {
             CheckSpeed();
-            _prevCheckSpeedTime = 0;
+            _timeSinceSpeedCheck = 0;
         }
         else
         {
-            _prevCheckSpeedTime += Time.fixedDeltaTime;
+            _timeSinceSpeedCheck += Time.fixedDeltaTime;
         }
     }
 
@@ -557,6 +556,6 @@ public class CarMotor : MonoBehaviour
 
     protected void ForceCheckSpeed()
     {
-        _prevCheckSpeedTime = 0;
+        _timeSinceSpeedCheck = 0;
     }
 }

@@ -21,7 +21,7 @@ public class CopCar : ObstacleCar
     {
         float min_distance = 10000f;
         
-        CopCar cop_best = null;
+        CopCar closestCop = null;
         for (int i=0; i<allCopCars.Count;i++)
         {
             CopCar c = allCopCars [i];
@@ -30,18 +30,18 @@ public class CopCar : ObstacleCar
             bool dangerous = c.CanOvertake (targetCar, lane, out dist);
             if (dangerous && dist < min_distance)
             {
-                cop_best = c;
+                closestCop = c;
                 min_distance = dist;
             }
         }
         
-        return cop_best;
+        return closestCop;
     }
 
     public static CopCar DangerousCopCar (Car  targetCar)
     {
         float min_distance = 10000f;
-        CopCar cop_best = null;
+        CopCar closestCop = null;
         for (int i=0; i<allCopCars.Count; i++)
         {
             CopCar c = allCopCars [i];
@@ -56,12 +56,12 @@ public class CopCar : ObstacleCar
             bool dangerous = c.CanOvertake (targetCar, l, out dist);
             if (dangerous && dist < min_distance)
             {
-                cop_best = c;
+                closestCop = c;
                 min_distance = dist;
             }
         }
 
-        return cop_best;
+        return closestCop;
     }
 }
 

@@ -42,8 +42,8 @@ public class MadCarController : BaseCarController
 
     private  void SwitchLane()
     {
-        int nLane = Random.value >= 0.5f ? 1 : -1;
-        SwitchLaneByDirection(nLane);
+        int direction = Random.value >= 0.5f ? 1 : -1;
+        SwitchLaneByDirection(direction);
     }
 
 }

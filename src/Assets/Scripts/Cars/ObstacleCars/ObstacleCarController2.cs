@@ -16,7 +16,7 @@ public class ObstacleCarController : BaseCarController
         CancelInvoke();
     }
 
-    protected void CheckMovingCorrentLane()
+    protected void CheckMovingCorrectLane()
     {
         PrireRel.Road.RoadBlock block = _car.CalculateCurrentRoadBlock;
         Lane forwardLane = null;

@@ -90,8 +90,8 @@ public class ThiefCar : Car
         lootMotor.SetSpeed(SpeedClass._0, SpeedSwitchSpeedClass.Immediately);
         loot.transform.position = lootPos;
 
-        GameObject ps = Instantiate(coinSpawnVFX, lootPos, default(Quaternion));
-        Destroy(ps, 10);
+        GameObject vfx = Instantiate(coinSpawnVFX, lootPos, default(Quaternion));
+        Destroy(vfx, 10);
     }
 
     protected Vector3 DoFloorPositionBase(Vector3 pos)
@@ -104,23 +104,23 @@ public class ThiefCar : Car
 
     protected Vector3 DoFloorPosition(Vector3 oldPos)
     {
-        Vector3 v = DoFloorPositionBase(oldPos);
+        Vector3 pos = DoFloorPositionBase(oldPos);
 
 
         float lootYStep = PrefabSingleton<GameParams>.GetInstance.LootYStep;
-        float num2 = 1f / lootYStep;
-        float num3 = v[1];
-        num3 *= num2;
-        num3 = (float)((int)num3);
-        num3 /= num2;
+        float invStep = 1f / lootYStep;
+        float newY = pos[1];
+        newY *= invStep;
+        newY = (int)newY;
+        newY /= invStep;
 
-        v[1] = num3;
+        pos[1] = newY;
 
         var curLane = CurrentRoadBlock.GetBestFitLane(this);
-        v[0] = curLane.transform.position.x;
-        v[2] = CarView.NON_CAR_OFFSET;
+        pos[0] = curLane.transform.position.x;
+        pos[2] = CarView.NON_CAR_OFFSET;
 
-        return v;
+        return pos;
     }
 
     protected override void CheckDispose()

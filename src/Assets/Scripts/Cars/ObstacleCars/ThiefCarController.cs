@@ -46,8 +46,8 @@ public class ThiefCarController:BaseCarController
             return;
         }
 
-        var pCar = PlayerCar.GetInstance;
-        float dist = _car.MyCarView.transform.position.y - pCar.MyCarView.transform.position.y;
+        var playerCar = PlayerCar.GetInstance;
+        float dist = _car.MyCarView.transform.position.y - playerCar.MyCarView.transform.position.y;
 
         if (dist <3)
         {
@@ -86,14 +86,13 @@ public class ThiefCarController:BaseCarController
             return;
         }
 
-        bool isCurrentLaneDanger = IsCurrentLaneDanager();
-        if (isCurrentLaneDanger)
+        if (IsCurrentLaneDanger())
         {
             MoveToLane(FindSafeLane());
         }
     }
 
-    private bool IsCurrentLaneDanager()
+    private bool IsCurrentLaneDanger()
     {
         float dangerOffset = 5;
         return IsLaneDanger(MovementLane, dangerOffset);
@@ -168,9 +167,9 @@ public class ThiefCarController:BaseCarController
         float minOffset = 2;
         float delta = 0.5f;
 
-        for (float danderOffset = startOffset; danderOffset >= minOffset; danderOffset -= delta)
+        for (float dangerOffset = startOffset; dangerOffset >= minOffset; dangerOffset -= delta)
         {
-            Lane freeLane = FindSafeLane(actualLanes, danderOffset);
+            Lane freeLane = FindSafeLane(actualLanes, dangerOffset);
             if (freeLane)
             {
                 return freeLane;
@@ -208,8 +207,7 @@ public class ThiefCarController:BaseCarController
 
         if (maxLaneIndex>=0)
         {
-            var lane = lanes[maxLaneIndex];
-            return lane;
+            return lanes[maxLaneIndex];
         }
         return null;
     }

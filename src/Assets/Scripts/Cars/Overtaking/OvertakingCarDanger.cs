@@ -19,9 +19,9 @@ public class OvertakingCarDanger : BottomNotification
             {
                 continue;
             }
-            CarMotor m = c.CarMotor;
+            CarMotor motor = c.CarMotor;
 
-            if (m.IsFaster(myCar.CarMotor) && !m.DirectionOppositePlayer)
+            if (motor.IsFaster(myCar.CarMotor) && !motor.DirectionOppositePlayer)
             {
                 Vector3 myPosition = myCar.transform.position;
                 Vector3 carPosition = c.transform.position;

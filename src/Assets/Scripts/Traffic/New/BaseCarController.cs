@@ -12,7 +12,7 @@ public abstract class BaseCarController : MonoBehaviour
 {
     protected CarMotor _carMotor;
 	protected Car _car;
-    bool _looseControl;
+    bool _controlLost;
 
     /// <summary>
     /// Car inner flag that allow any controlling logic inner timeout. Used internaly for oil
@@ -31,15 +31,15 @@ public abstract class BaseCarController : MonoBehaviour
         _carMotor = _car.CarMotor;
     }
 
-    internal void OnOil(float looseControlTime)
+    internal void OnOil(float loseControlTime)
     {
-        _looseControl = true;
+        _controlLost = true;
         _car.CarMotor.OnOil(true);
         Loom.QueueDelayed(() =>
         {
-            _looseControl = false;
+            _controlLost = false;
             _car.CarMotor.OnOil(false);
-        }, looseControlTime);
+        }, loseControlTime);
     } 
 
 	public virtual void SetActivated(bool v) {
@@ -65,8 +65,8 @@ public abstract class BaseCarController : MonoBehaviour
     public void UpdateCurrentLane() {
        RoadBlock current = _car.CalculateCurrentRoadBlock;
 
-        Lane _supLane = current.GetBestFitLane(_car);
-        SwitchLane(_supLane);
+        Lane bestFitLane = current.GetBestFitLane(_car);
+        SwitchLane(bestFitLane);
     }
 
     public Lane CurrentLane {
@@ -80,7 +80,7 @@ public abstract class BaseCarController : MonoBehaviour
     /// </summary>
     /// <param name="direction">Left or right direction </param>
     public bool SwitchLaneByDirection(int direction) {
-        if (_looseControl) return false;
+        if (_controlLost) return false;
 
 		if (direction == 0) {
 			return false;
@@ -112,7 +112,6 @@ public abstract class BaseCarController : MonoBehaviour
     protected void SwitchLane(Lane lane) {
         if (!_car.IsAlive) return;
 
-        Lane carOldLane = _movementLane;
         _movementLane = lane;
         _carMotor.MoveTo(this, lane);
     }
@@ -121,14 +120,14 @@ public abstract class BaseCarController : MonoBehaviour
     /// This method actually switch the lane to opposite direction if somewhere is a blocker 
     /// </summary>
     protected void GiveWay(Car c) {
-        bool succesfulChange = false;
+        bool successfulChange = false;
         int directionToChange = 1;
         if (_carMotor.DirectionOppositePlayer) {
             directionToChange = -1;
         }
-        succesfulChange = SwitchLaneByDirection( directionToChange );
+        successfulChange = SwitchLaneByDirection( directionToChange );
 
-        if (!succesfulChange) {
+        if (!successfulChange) {
             directionToChange *= -1;
             SwitchLaneByDirection( directionToChange );
 
@@ -174,8 +173,8 @@ public abstract class BaseCarController : MonoBehaviour
 		if (!OnNearLane(c)) return false;
         bool result = false;
 
-		bool move = c.CarMotor.DirectionOppositePlayer != _carMotor.DirectionOppositePlayer;
-        if (move) {
+		bool oncoming = c.CarMotor.DirectionOppositePlayer != _carMotor.DirectionOppositePlayer;
+        if (oncoming) {
             result = true;
 
 		} else {

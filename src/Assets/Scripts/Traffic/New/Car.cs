@@ -155,9 +155,9 @@ public class Car : BaseFlyweightCar {
 
     private void SetXRangeForCarMotor() {
         try {
-            Lane[] cs = CurrentRoadBlock.GetLanesAvailableForCar(this);
-            Lane first = cs[0];
-            Lane last = cs[cs.Length - 1];
+            Lane[] lanes = CurrentRoadBlock.GetLanesAvailableForCar(this);
+            Lane first = lanes[0];
+            Lane last = lanes[lanes.Length - 1];
             _carMotor.minX = first.xPos - 0.25f;
             _carMotor.maxX = last.xPos + 0.25f;
         } catch(Exception ex) {
@@ -205,8 +205,7 @@ public class Car : BaseFlyweightCar {
     }
 
 	public bool CanOvertake(Car otherCar) {
-		float val = 0;
-		return CalculateCanOvertake( otherCar, null, out val );
+		return CalculateCanOvertake( otherCar, null, out _ );
 	}
 
 	public bool CanOvertake(Car otherCar, Lane targetLane, out float offset) {
@@ -280,7 +279,7 @@ public class Car : BaseFlyweightCar {
 
     #region deprecated
     // Used for courtesy calculation
-    public static void CalculateClosestCars(List<Car> allCars, Car myCar, float distance) {
+    public static void CalculateClosestCars(List<Car> closestCars, Car myCar, float distance) {
         for (int i = 0; i < Car.allCars.Count; i++) {
             Car c = Car.allCars[i];
             if (object.Equals(myCar, c)) {
@@ -289,7 +288,7 @@ public class Car : BaseFlyweightCar {
             
             float diff = (myCar.transform.position.y - c.transform.position.y);
             if (Mathf.Abs(diff) < distance) {
-                allCars.Add(c);
+                closestCars.Add(c);
             }
         }
     }

@@ -403,7 +403,7 @@ public class PlayerCar : Car
         foreach (Collider2D c in _myColliders)
             c.enabled = false;
 
-        _playerCarView.PlayDissappear();
+        _playerCarView.PlayDisappear();
         
         CarController.enabled = false;
     }
@@ -602,7 +602,7 @@ public class PlayerCar : Car
 
     public override bool IsFlyweightClass => false;
 
-    internal void StartAppearence(PlayerCar target, Action onAppearanceEnded)
+    internal void StartAppearance(PlayerCar target, Action onAppearanceEnded)
     {
         foreach (Collider2D c in _myColliders)
         {
@@ -611,7 +611,7 @@ public class PlayerCar : Car
 
         CarController.enabled = false;
         
-        _playerCarView.OnPlayerCarStartedAppearence();
+        _playerCarView.OnPlayerCarStartedAppearance();
 
         PlayerCarMotor.StartAppearance(target, delegate ()
         {
@@ -620,7 +620,7 @@ public class PlayerCar : Car
                 c.enabled = true;
             }
             CarController.enabled = true;
-            _playerCarView.OnPlayerCarEndedAppearence();
+            _playerCarView.OnPlayerCarEndedAppearance();
             onAppearanceEnded();
         });
     }

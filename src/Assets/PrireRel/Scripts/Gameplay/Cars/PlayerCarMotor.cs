@@ -45,9 +45,9 @@ public class PlayerCarMotor : CarMotor
 
     private bool _isAppearance;
     private PlayerCar _targetCar;
-    private System.Action _onAppearenceEnded;
+    private System.Action _onAppearanceEnded;
     private Vector3 prevTargetPosition;
-    internal void StartAppearance(PlayerCar targetCar, System.Action onAppearenceEnded)
+    internal void StartAppearance(PlayerCar targetCar, System.Action onAppearanceEnded)
     {
         _isAppearance = true;
         if (CarMotor.usePhysics)
@@ -63,7 +63,7 @@ public class PlayerCarMotor : CarMotor
         transform.position = delta;
 
         prevTargetPosition = targetCar.transform.position;
-        _onAppearenceEnded = onAppearenceEnded;
+        _onAppearanceEnded = onAppearanceEnded;
     }
 
     internal void EndAppearance()
@@ -77,7 +77,7 @@ public class PlayerCarMotor : CarMotor
         _isAppearance = false;
         
         ForceCheckSpeed();
-        _onAppearenceEnded();
+        _onAppearanceEnded();
     }
 
     private void FixedUpdateAppearance()
