@@ -198,23 +198,23 @@ public class UIManager : PrefabSingleton<UIManager>
         DisplayNoDelay(GameplayRoot);
     }
 
-    private void OnApplicationPause(bool b)
+    private void OnApplicationPause(bool pauseStatus)
     {
-        if (b)
+        if (pauseStatus)
         {
-            bool displayPLayButton = false;
+            bool isPopupActive = false;
 
             // if one of the following were open, do not display the PLAY submenu
             foreach (IPopup current in allPopups)
             {
                 if (current.IsActivated)
                 {
-                    displayPLayButton = true;
+                    isPopupActive = true;
                     break;
                 }
             }
 
-            if (!displayPLayButton)
+            if (!isPopupActive)
             {
                 if (GameplayRoot.IsActivated)
                 {
@@ -240,8 +240,7 @@ public class UIManager : PrefabSingleton<UIManager>
             GlobalSpeedManager.GetInstance.StopAllCars();
         }
 
-        bool continuePopup = false;
-        continuePopup = CheckDisplayVideoOnPlayerDied();
+        bool continuePopup = CheckDisplayVideoOnPlayerDied();
 
         SoundManager.GetInstance.gameMusicController.Mute = true;
 
@@ -333,8 +332,7 @@ public class UIManager : PrefabSingleton<UIManager>
 
     private void DisplayGameResultsPredefinedDelay()
     {
-        var delay = resultsDisplayDelayScaled;
-        DisplayGameResults(delay);
+        DisplayGameResults(resultsDisplayDelayScaled);
     }
 
     public void DisplayGameResults(float delay)
@@ -437,7 +435,7 @@ public class UIManager : PrefabSingleton<UIManager>
     {
         if (displayRateGamePopup)
         {
-            if (!popupRateGame.IsOpen) StartCoroutine(DisplayRatePopupCourotine());
+            if (!popupRateGame.IsOpen) StartCoroutine(DisplayRatePopupCoroutine());
         }
         else
         {
@@ -445,7 +443,7 @@ public class UIManager : PrefabSingleton<UIManager>
         }
     }
 
-    private IEnumerator DisplayRatePopupCourotine()
+    private IEnumerator DisplayRatePopupCoroutine()
     {
         yield return new WaitForSeconds(0.5f);
 
@@ -498,20 +496,20 @@ public class UIManager : PrefabSingleton<UIManager>
 
     private void LateUpdate()
     {
-        bool displayPLayButton = false;
+        bool isPopupActive = false;
 
         // if one of the following were open, do not display the PLAY submenu
         foreach (IPopup current in allPopups)
         {
             if (current.IsActivated)
             {
-                displayPLayButton = true;
+                isPopupActive = true;
                 current.OnLateUpdate();
                 break;
             }
         }
 
-        if (!displayPLayButton)
+        if (!isPopupActive)
         {
             if (_targetSubmenu)
                 _targetSubmenu.OnLateUpdate();

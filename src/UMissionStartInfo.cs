@@ -13,10 +13,10 @@ public class UMissionStartInfo : MonoBehaviour {
     private GameConfig _gameConfig;
 
     void Start () {
-        WorldManager.GetInstance.FireOnGameLaunched(FireOnGameLaunched);
+        WorldManager.GetInstance.FireOnGameLaunched(OnGameLaunched);
     }
 
-    private void FireOnGameLaunched()
+    private void OnGameLaunched()
     {
         if (!RoadManager.GetInstance.IsGameplayRoad) return;
 

@@ -187,7 +187,7 @@ namespace Game.Tests
         public void TheRateButtonStoresAppRatedAndOpensTheStoreLink()
         {
             LaunchToMenu();
-            // The popup opens over the main menu (UIManager.DisplayRatePopupCourotine).
+            // The popup opens over the main menu (UIManager.DisplayRatePopupCoroutine).
             PrefabSingleton<UIManager>.GetInstance.popupRateGame.OpenPopup();
             Assert.Contains("RateText: Enjoying the game? Rate us!", Screen());
 

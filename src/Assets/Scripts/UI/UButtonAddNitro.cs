@@ -54,8 +54,8 @@ public class UButtonAddNitro : UBaseButton
     }
     private void AddNitroToPlayer(float time)
     {
-        PlayerCar p = PlayerCar.GetInstance;
-        p.AddPerk(typeof(NitroPerk), time);
+        PlayerCar playerCar = PlayerCar.GetInstance;
+        playerCar.AddPerk(typeof(NitroPerk), time);
     }
 
     protected override void UpdateVisualsActionLogic()

@@ -38,11 +38,11 @@ public class UButtonStartGame : UBaseButton
 
     protected override void OnClickActionLogic()
     {
-        var _worldManager = WorldManager.GetInstance;
-        _worldManager.GetGameSceneParams.IsEndlessGame = StartEndlessGame;
-        if(!_worldManager.IsGameLaunched)
+        var worldManager = WorldManager.GetInstance;
+        worldManager.GetGameSceneParams.IsEndlessGame = StartEndlessGame;
+        if(!worldManager.IsGameLaunched)
         {
-            _worldManager.LaunchGame();
+            worldManager.LaunchGame();
         }
         foreach(var deactivateCandidate in deactivateCandidates)
         {

@@ -24,8 +24,8 @@ public class UButtonWatchVideoForMoney : UBaseButton
         {
             return false;
         }
-        var m = WorldManager.GetInstance.GetGameSceneParams;
-        bool result = m.LastWatchingVideoSession < PlayerAccount.GetInstance.SessionTotal.Value - 1;
+        var sceneParams = WorldManager.GetInstance.GetGameSceneParams;
+        bool result = sceneParams.LastWatchingVideoSession < PlayerAccount.GetInstance.SessionTotal.Value - 1;
         if(!result)
         {
             return false;

@@ -16,8 +16,7 @@ public class UCarShopView : UBaseButton
 
         //setup image
         var carView = target.GetComponentInChildren<PlayerCarView>();
-        var image = carView.GetComponent<SpriteRenderer>().sprite;
-        carImage.sprite = image;
+        carImage.sprite = carView.GetComponent<SpriteRenderer>().sprite;
 
         if(layoutElement && backgroundImage)
         {

@@ -29,8 +29,7 @@ public class UCarsUnlocked : UILocalizer
 
         total = GetShopCarsTotalCount();
 
-        string localizationText = string.Format(localizedText, current, total);
-        _text.text = localizationText;
+        _text.text = string.Format(localizedText, current, total);
         _text.font = SingletonScriptableObject<LocalizationData>.Entity.GetLocalizedFont(); //target font
         prevCarsUnlocked = current;
 

@@ -15,10 +15,10 @@ public class UCoinAnimationManager : MonoBehaviour
         {
             gameObject.SetActive(true);
         }
-        StartCoroutine(DoAnimationCourotine(onAnimationEnded, coinCount));
+        StartCoroutine(DoAnimationCoroutine(onAnimationEnded, coinCount));
     }
 
-    private IEnumerator DoAnimationCourotine(System.Action onAnimationEnded, int realCoinCount)
+    private IEnumerator DoAnimationCoroutine(System.Action onAnimationEnded, int realCoinCount)
     {
         int spawnCount = 20;
         if(realCoinCount % spawnCount != 0)
@@ -35,7 +35,7 @@ public class UCoinAnimationManager : MonoBehaviour
             spawnCount = realCoinCount;
         }
 
-        int coinPerCoint = realCoinCount / spawnCount;
+        int coinsPerSpawnedCoin = realCoinCount / spawnCount;
 
         for(int i =0; i < spawnCount; i++)
         {
@@ -46,7 +46,7 @@ public class UCoinAnimationManager : MonoBehaviour
             UAnimatedCoin anim = clone.gameObject.AddComponent<UAnimatedCoin>();
             anim.targetPos = targetPosition.position;
             anim.onAnimationEnded.AddListener(()=>{
-                PlayerCar.GetInstance.TakeCoin(coinPerCoint);
+                PlayerCar.GetInstance.TakeCoin(coinsPerSpawnedCoin);
             });
             buttonParticleSystem.Emit(20);
             yield return new WaitForSecondsRealtime(0.05f);

@@ -129,8 +129,7 @@ public class UGamePlayRoot : UISubmenu
 
     private void PrepareForGameplay()
     {
-        bool isGameLaunched = UnitySingleton<WorldManager>.GetInstance.IsGameLaunched;
-        if (!isGameLaunched)
+        if (!UnitySingleton<WorldManager>.GetInstance.IsGameLaunched)
         {
             return;
         }
@@ -138,10 +137,7 @@ public class UGamePlayRoot : UISubmenu
 
     protected override void OnBackButtonPressed()
     {
-        var road = UnitySingleton<RoadManager>.GetInstance;
-        bool isLevelRoad = road.IsGameplayRoad;
-
-        if (!isLevelRoad)
+        if (!UnitySingleton<RoadManager>.GetInstance.IsGameplayRoad)
         {
             return;
         }

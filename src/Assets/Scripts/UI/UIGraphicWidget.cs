@@ -3,12 +3,12 @@ using UnityEngine.UI;
 
 public class UIGraphicWidget : MonoBehaviour
 {
-    private Graphic _text;
+    private Graphic _graphic;
     public bool DeactivateObject;
 
     private void Start()
     {
-        _text = GetComponent<Graphic>();
+        _graphic = GetComponent<Graphic>();
     }
 
     [SerializeField] private bool _isBlinking = false;
@@ -36,35 +36,35 @@ public class UIGraphicWidget : MonoBehaviour
     public float blinkingMax = 0.7f;
     public float blinkPeriod = 3;
 
-    internal bool alphaGroving = false;
+    internal bool alphaGrowing = false;
     internal float time = 0;
 
     private void Update()
     {
-        float startAlpha = normalAlpha;
-        float targetAlpha = _text.color.a;
+        float targetAlpha = normalAlpha;
+        float startAlpha = _graphic.color.a;
             
         if (IsBlinking)
         {
             if (time >= 1)
             {
-                alphaGroving = !alphaGroving;
+                alphaGrowing = !alphaGrowing;
                 time = 0;
             }
 
-            if (alphaGroving)
-            {
-                targetAlpha = blinkingMin;
-                startAlpha = blinkingMax;
-            }
-            else
+            if (alphaGrowing)
             {
                 startAlpha = blinkingMin;
                 targetAlpha = blinkingMax;
             }
+            else
+            {
+                targetAlpha = blinkingMin;
+                startAlpha = blinkingMax;
+            }
         }
 
-        UpdateAlpha(_text, targetAlpha, startAlpha);
+        UpdateAlpha(_graphic, startAlpha, targetAlpha);
 
         if (time < 1)
         {
@@ -79,7 +79,7 @@ public class UIGraphicWidget : MonoBehaviour
         }
     }
 
-    internal void OrderDissapear(float period)
+    internal void OrderDisappear(float period)
     {
         IsBlinking = false;
         normalAlpha = 0;
@@ -88,34 +88,34 @@ public class UIGraphicWidget : MonoBehaviour
         blinkPeriod = period;
     }
 
-    private void SetActive(bool a)
+    private void SetActive(bool active)
     {
         if (DeactivateObject)
         {
-            gameObject.SetActive(a);
+            gameObject.SetActive(active);
         }
         else
         {
-            enabled = a;
+            enabled = active;
         }
 
         time = 0;
     }
 
-    public void UpdateAlpha(Graphic s, float startAlpha, float targetAlpha)
+    public void UpdateAlpha(Graphic graphic, float startAlpha, float targetAlpha)
     {
-        var color = s.color;
+        var color = graphic.color;
         color.a = Mathf.Lerp(startAlpha, targetAlpha, time);
 
-        s.color = color;
+        graphic.color = color;
     }
 
-    internal void OrderDisplay(float uI_FadePeriod)
+    internal void OrderDisplay(float period)
     {
         IsBlinking = false;
         normalAlpha = maxAlpha;
         enabled = true;
-        this.blinkPeriod = uI_FadePeriod;
+        this.blinkPeriod = period;
 
     }
 }

@@ -28,16 +28,16 @@ public class ULevelProgress : MonoBehaviour
 
         UpdateProgress();
 
-        var c = PlayerCar.GetInstance;
-        c.onScoreChanged += UpdateProgress;
+        var playerCar = PlayerCar.GetInstance;
+        playerCar.onScoreChanged += UpdateProgress;
     }
 
     private void UpdateProgress()
     {
         var score = _worldManager.CurrentPlayerCar.Score;
-        var levelComplete = (int)_worldManager.LevelVictoryScore;
+        var victoryScore = (int)_worldManager.LevelVictoryScore;
 
-        var value = (float) score/ levelComplete;
+        var value = (float) score/ victoryScore;
         levelProgress.fillAmount = value ;
     }
 }

@@ -12,8 +12,7 @@ public class UPlatformDependentSetuper : MonoBehaviour
 
     private void Awake()
     {
-        var isTv = IsTV;
-        if (isTv)
+        if (IsTV)
         {
             Setup(tvUI, normalUI);
         }

@@ -4,22 +4,22 @@ public class UPlayerBenzin : MonoBehaviour
 {
     public UnityEngine.UI.Text text;
 
-    private PlayerCar c;
+    private PlayerCar _playerCar;
 
     private void Start()
     {
-        c = PlayerCar.GetInstance;
+        _playerCar = PlayerCar.GetInstance;
 
-        DisplayActualLivesCount();
+        DisplayBenzin();
     }
 
     private void FixedUpdate()
     {
-        DisplayActualLivesCount();
+        DisplayBenzin();
     }
 
-    private void DisplayActualLivesCount()
+    private void DisplayBenzin()
     {
-        text.text = c.Benzin + "";
+        text.text = _playerCar.Benzin + "";
     }
 }

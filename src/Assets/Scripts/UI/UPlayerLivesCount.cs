@@ -4,11 +4,11 @@ public class UPlayerLivesCount : MonoBehaviour
 {
     public UnityEngine.UI.Text text;
 
-    private PlayerCar c;
+    private PlayerCar _playerCar;
 
     private void Start()
     {
-        c = PlayerCar.GetInstance;
+        _playerCar = PlayerCar.GetInstance;
 
         DisplayActualLivesCount();
     }
@@ -18,10 +18,9 @@ public class UPlayerLivesCount : MonoBehaviour
         Loom.QueueOnMainThread(() =>
         {
             var worldManager = UnitySingleton<WorldManager>.GetInstance;
-            var isGameLaunched = worldManager.IsGameLaunched;
-            if (isGameLaunched)
+            if (worldManager.IsGameLaunched)
             {
-                text.text = "Lives = " + c.LivesCount;
+                text.text = "Lives = " + _playerCar.LivesCount;
             }
             else
             {

@@ -6,9 +6,9 @@ public class UPoisonScreen : MonoBehaviour
 
     private void Start()
     {
-        var c = PlayerCar.GetInstance;
-        c.onStartPoison += OnStartPoison;
-        c.onEndPoison += OnEndPoison;
+        var playerCar = PlayerCar.GetInstance;
+        playerCar.onStartPoison += OnStartPoison;
+        playerCar.onEndPoison += OnEndPoison;
     }
 
     private void OnStartPoison()

@@ -62,8 +62,8 @@ public class UResultsRoot : UISubmenu
 
     private void HandleLevelEnded()
     {
-        bool isLevelWinned = UnitySingleton<WorldManager>.GetInstance.IsLevelFinished;
-        if (isLevelWinned)
+        bool isLevelWon = UnitySingleton<WorldManager>.GetInstance.IsLevelFinished;
+        if (isLevelWon)
         {
             HandleLevelFinished();
             crashesToNextAd.gameObject.SetActive(false);
@@ -79,9 +79,9 @@ public class UResultsRoot : UISubmenu
     {
         LocalizationData localization = LocalizationData.Entity;
         var title = localization.GetLocalizedText("level_x_passed");
-        var levelBonus = string.Format(title, UnitySingleton<WorldManager>.GetInstance.CurrentLevel);
+        var message = string.Format(title, UnitySingleton<WorldManager>.GetInstance.CurrentLevel);
 
-        levelPassedText.text = levelBonus;
+        levelPassedText.text = message;
 
         levelPassedText.gameObject.SetActive(true);
     }
@@ -94,13 +94,13 @@ public class UResultsRoot : UISubmenu
         var title = localization.GetLocalizedText("x_percent_completed");
 
         var score = wm.CurrentPlayerCar.Score;
-        var levelComplete = (int) wm.LevelVictoryScore;
+        var victoryScore = (int) wm.LevelVictoryScore;
 
-        var value = 100 * score / levelComplete;
+        var value = 100 * score / victoryScore;
 
-        var levelBonus = string.Format(title, value);
+        var message = string.Format(title, value);
 
-        levelPassedText.text = levelBonus;
+        levelPassedText.text = message;
         levelPassedText.gameObject.SetActive(true);
     }
 

@@ -10,10 +10,10 @@ public class UScoreChecker : MonoBehaviour
     private void Start()
     {
         _worldManager = UnitySingleton<WorldManager>.GetInstance;
-        _worldManager.FireOnGameLaunched(SetupScoreCheker);
+        _worldManager.FireOnGameLaunched(SetupScoreChecker);
     }
 
-    private void SetupScoreCheker()
+    private void SetupScoreChecker()
     {
         endlessScoreRoot.SetActive(_worldManager.IsEndlessGame);
         levelScoreRoot.SetActive(!_worldManager.IsEndlessGame);
