@@ -279,7 +279,7 @@ public class UIManager : PrefabSingleton<UIManager>
         {
             DisplayGameplayUIFader(true);
         };
-        Loom.QueueDelayed(action, delay);
+        Loom.QueueOnMainThread(action, delay);
         DisplayWithDelay(VideoPopupRoot, delay);
     }
 
@@ -315,7 +315,7 @@ public class UIManager : PrefabSingleton<UIManager>
         {
             DisplayGameplayUIFader(true);
         };
-        Loom.QueueDelayed(action, delay);
+        Loom.QueueOnMainThread(action, delay);
         DisplayWithDelay(MissionCompletedRoot, delay);
     }
 
@@ -326,7 +326,7 @@ public class UIManager : PrefabSingleton<UIManager>
         {
             DisplayGameplayUIFader(true);
         };
-        Loom.QueueDelayed(action, delay);
+        Loom.QueueOnMainThread(action, delay);
         DisplayWithDelay(WordsPopupRoot, delay);
     }
 
@@ -348,7 +348,7 @@ public class UIManager : PrefabSingleton<UIManager>
             {
                 DisplayGameplayUIFader(true);
             };
-            Loom.QueueDelayed(action, delay);
+            Loom.QueueOnMainThread(action, delay);
             DisplayWithDelay(GameResultRoot, delay);
         }
     }
@@ -377,7 +377,7 @@ public class UIManager : PrefabSingleton<UIManager>
                     {
                         root.Activate();
                     };
-                    Loom.QueueDelayed(action, delay);
+                    Loom.QueueOnMainThread(action, delay);
                 }
             }
             else

@@ -42,14 +42,14 @@ public class SirenAudioController : UnitySingleton<SirenAudioController> {
 
         if (shouldPlayAudio)
         {
-            audioController.volumModif += Time.fixedDeltaTime * fadeSpeed;
+            audioController.volumeModif += Time.fixedDeltaTime * fadeSpeed;
         }
         else
         {
-            audioController.volumModif -= Time.fixedDeltaTime * fadeSpeed;
+            audioController.volumeModif -= Time.fixedDeltaTime * fadeSpeed;
         }
 
-        audioController.volumModif = Mathf.Clamp(audioController.volumModif, 0f, 1f);
+        audioController.volumeModif = Mathf.Clamp(audioController.volumeModif, 0f, 1f);
     }
 
 }

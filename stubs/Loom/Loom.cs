@@ -27,10 +27,10 @@ public class Loom : MonoBehaviour
         EnsureRunner();
     }
 
-    // Runs the action once delaySeconds of scaled time have passed.
-    public static void QueueDelayed(Action action, float delaySeconds)
+    // Runs the action once time seconds of scaled time have passed.
+    public static void QueueOnMainThread(Action action, float time)
     {
-        _delayed.Add(new Delayed { time = Time.time + delaySeconds, action = action });
+        _delayed.Add(new Delayed { time = Time.time + time, action = action });
         EnsureRunner();
     }
 

@@ -166,7 +166,7 @@ namespace Game.Tests
                 cameBack += now.Count(car => seen.Contains(car) && !onRoad.Contains(car));
                 seen.UnionWith(now);
                 onRoad = now;
-                sirenHeard |= siren.volumModif > 0f;
+                sirenHeard |= siren.volumeModif > 0f;
                 flashersBlinked |= Object.FindObjectsOfType<Flashers>().Any(f => f.GetComponent<Light>().intensity > 1f);
                 warned |= warning.IsBlinking;
                 overtakerCaughtUp |= now.Any(car => car.CarController is OvertakingCarController && car.IsAlive

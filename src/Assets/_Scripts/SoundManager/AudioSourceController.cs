@@ -7,7 +7,7 @@ public class AudioSourceController : MonoBehaviour
 {
     private AudioSource _audioSource;
     private float _baseVolume;
-    private float _volumModif = 1f;
+    private float _volumeModif = 1f;
 
     private AudioSource Source
     {
@@ -28,12 +28,12 @@ public class AudioSourceController : MonoBehaviour
         set { Source.mute = value; }
     }
 
-    public float volumModif
+    public float volumeModif
     {
-        get { return _volumModif; }
+        get { return _volumeModif; }
         set
         {
-            _volumModif = value;
+            _volumeModif = value;
             Source.volume = _baseVolume * value;
         }
     }

@@ -107,8 +107,7 @@ public class SoundManager : UnitySingleton<SoundManager>
 
     public void PlayHornSound()
     {
-        var source = GetAudioSource(hornSounds);
-        source.Play();
+        GetAudioSource(hornSounds).Play();
     }
 
     internal void PlayButtonSound()
@@ -128,24 +127,17 @@ public class SoundManager : UnitySingleton<SoundManager>
 
     public void PlayCarSwitchLaneSound()
     {
-        var source = GetAudioSource(carSwitchLaneSounds);        
-        source.Play();
+        GetAudioSource(carSwitchLaneSounds).Play();
     }
 
     public void PlayCrashSound(bool playVibrate)
     {
-        var source = GetAudioSource(crashSounds);
-                
-        source.Play();
+        GetAudioSource(crashSounds).Play();
     }
 
     public static AudioSource GetAudioSource(AudioSource[] sounds)
     {
-        AudioSource source = null;
-
-        source = sounds[Random.Range(0, sounds.Length)];
-
-        return source;
+        return sounds[Random.Range(0, sounds.Length)];
     }
 
     internal void PlayGameLaunchSound()

@@ -36,17 +36,17 @@ public class TutorialManager : UnitySingleton<TutorialManager>
         }
         Debug.Log("Select tutorial");
 
-        var pa = PlayerAccount.GetOrCreateInstance;
-        AnalyticsMediator am = AnalyticsManager.GetInstance.AnalyticsMediator;
-        am.LogAnalyticsEvent("TutorialStart");
-        if (pa.IsControlSwipe.Value)
+        var playerAccount = PlayerAccount.GetOrCreateInstance;
+        AnalyticsMediator analytics = AnalyticsManager.GetInstance.AnalyticsMediator;
+        analytics.LogAnalyticsEvent("TutorialStart");
+        if (playerAccount.IsControlSwipe.Value)
         {
             Debug.LogError("WTF we disabled swipe controls in game!!!");
             _swipeTutorial.StartTutorial((direction) =>
             {
                 OnTutorialPerformed();
                 tutorialEndedAction();
-                pa.SwipeTutorialPerformed.Value = true;
+                playerAccount.SwipeTutorialPerformed.Value = true;
                 _swipeTutorial.Hide();
             });
         }
@@ -56,7 +56,7 @@ public class TutorialManager : UnitySingleton<TutorialManager>
             {
                 OnTutorialPerformed();
                 tutorialEndedAction();
-                pa.TapTutorialPerformed.Value = true;
+                playerAccount.TapTutorialPerformed.Value = true;
                 _tapTutorial.Hide();
             });
         }
@@ -64,29 +64,29 @@ public class TutorialManager : UnitySingleton<TutorialManager>
 
     private void OnTutorialPerformed()
     {        
-     AnalyticsMediator am = AnalyticsManager.GetInstance.AnalyticsMediator;
-    am.LogAnalyticsEvent("TutorialLevelComplete");
+     AnalyticsMediator analytics = AnalyticsManager.GetInstance.AnalyticsMediator;
+    analytics.LogAnalyticsEvent("TutorialLevelComplete");
 }
 
     public static bool CanDisplayTutorial()
     {        
-        var pa = PlayerAccount.GetOrCreateInstance;
+        var playerAccount = PlayerAccount.GetOrCreateInstance;
 
         if (WorldManager.GetInstance.CurrentLevel == 1)
         {
             return true;
         }
 
-        if (pa.IsControlSwipe.Value)
+        if (playerAccount.IsControlSwipe.Value)
         {
-            if (pa.SwipeTutorialPerformed.Value)
+            if (playerAccount.SwipeTutorialPerformed.Value)
             {
                 return false;
             }
         }
         else
         {
-            if (pa.TapTutorialPerformed.Value)
+            if (playerAccount.TapTutorialPerformed.Value)
             {
                 return false;
             }

@@ -45,8 +45,7 @@ public abstract class WorldManager : UnitySingleton<WorldManager>
 		_resourcesManager = ResourcesManager.GetOrCreateInstance;
         _resourcesManager.InitializeResources();
 
-        RoadManager roadManager = RoadManager.GetInstance;
-        roadManager.Init(this);
+        RoadManager.GetInstance.Init(this);
 
 		var sceneParams = GetGameSceneParams;
 	}
@@ -230,8 +229,7 @@ public abstract class WorldManager : UnitySingleton<WorldManager>
 private void GotoMainMenu()
 {
     var sceneParams = UnitySingleton<WorldManager>.GetInstance.GetGameSceneParams;
-    var score = PlayerCar.GetInstance.Score;
-    sceneParams.PreviousScore = score;
+    sceneParams.PreviousScore = PlayerCar.GetInstance.Score;
 
     var fader = ScreenFader.GetInstance;
     if (fader)
@@ -319,22 +317,21 @@ private void GotoMainMenu()
 		get
 		{
             PlayerCar car = null;
-			var name = PlayerAccount.GetOrCreateInstance.CurrentPlayerCarName.Value;
-            if (string.IsNullOrEmpty(name))
+			var carName = PlayerAccount.GetOrCreateInstance.CurrentPlayerCarName.Value;
+            if (string.IsNullOrEmpty(carName))
             {
                 car = _contentStorage.GetFirstPlayerCarPrefab();
             }
             else
             {
-                car = _contentStorage.GetPlayerCarPrefab(name);
+                car = _contentStorage.GetPlayerCarPrefab(carName);
             }
 
 			return car;
 		}
 		set
 		{
-			var newName = value.Id;
-			PlayerAccount.GetOrCreateInstance.CurrentPlayerCarName.Value = newName;
+			PlayerAccount.GetOrCreateInstance.CurrentPlayerCarName.Value = value.Id;
 		}
 	}
 
@@ -372,8 +369,7 @@ private void GotoMainMenu()
     {
         get
         {
-            var sceneParams = GetGameSceneParams;
-            return sceneParams.IsEndlessGame;
+            return GetGameSceneParams.IsEndlessGame;
         }
     }
 
@@ -381,8 +377,7 @@ private void GotoMainMenu()
     {
         get
         {
-            var sceneParams = GetGameSceneParams;
-            return !sceneParams.IsEndlessGame;
+            return !GetGameSceneParams.IsEndlessGame;
         }
     }
 
@@ -439,7 +434,7 @@ private void GotoMainMenu()
         Vector3 newCarPosition = prevCar.transform.position + offset;
         PlayerCar newPlayerCar = ResourcesManager.GetInstance.Spawn<PlayerCar>(playerCarPrefab, newCarPosition);
 
-        prevCar.StartDissapear();
+        prevCar.StartDisappear();
 
 
         performingPlayerCarSpawn = true;

@@ -126,13 +126,7 @@ public class PlayerCarController : BaseCarController
         _pointerEventData.position = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
         EventSystem.current.RaycastAll(_pointerEventData, raycastResults);
 
-        bool isOverUI = raycastResults.Count > 0;
-        if (isOverUI)
-        {
-            return true;
-        }
-
-        return false;
+        return raycastResults.Count > 0;
     }
 
     public void OnInput(int direction)

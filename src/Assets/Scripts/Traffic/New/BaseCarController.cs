@@ -35,7 +35,7 @@ public abstract class BaseCarController : MonoBehaviour
     {
         _controlLost = true;
         _car.CarMotor.OnOil(true);
-        Loom.QueueDelayed(() =>
+        Loom.QueueOnMainThread(() =>
         {
             _controlLost = false;
             _car.CarMotor.OnOil(false);

@@ -13,9 +13,9 @@ public class NotificationsManager : UnitySingleton<NotificationsManager>
     string NOTIFICATION_ID = "id";
     Dictionary<string, IDictionary> _userInfos = new Dictionary<string, IDictionary>();
 
-    protected override void OnSceneLoaded(UnityEngine.SceneManagement.Scene arg0, UnityEngine.SceneManagement.LoadSceneMode arg1)
+    protected override void OnSceneLoaded(UnityEngine.SceneManagement.Scene scene, UnityEngine.SceneManagement.LoadSceneMode mode)
     {
-        base.OnSceneLoaded(arg0, arg1);
+        base.OnSceneLoaded(scene, mode);
         TryRegister();
     }
 

@@ -167,8 +167,8 @@ public class PlayerCar : Car
         if(carParticleSystems.Length > 0) {
             foreach(var carParticleSystem in carParticleSystems)
             {
-                var main = carParticleSystem.emission;
-                main.enabled = false;
+                var emission = carParticleSystem.emission;
+                emission.enabled = false;
             }
         }
         
@@ -297,8 +297,8 @@ public class PlayerCar : Car
         if (carParticleSystems.Length > 0) {
             foreach(var carParticleSystem in carParticleSystems)
             {
-                var main = carParticleSystem.emission;
-                main.enabled = true;
+                var emission = carParticleSystem.emission;
+                emission.enabled = true;
             }
         }
        
@@ -396,7 +396,7 @@ public class PlayerCar : Car
 
     #endregion
 
-    internal void StartDissapear()
+    internal void StartDisappear()
     {
         isGhostCar = true;
 
@@ -478,8 +478,7 @@ public class PlayerCar : Car
         if (onCarStartImmortal != null)
             onCarStartImmortal();
 
-        NitroWeather nitroWeather = NitroWeather.GetInstance;
-        nitroWeather.OnNitroStarted();
+        NitroWeather.GetInstance.OnNitroStarted();
 
         CameraSizeScaler sizeScaler = CameraSizeScaler.GetInstance;
         sizeScaler.cameraSizeScaleSpeed = 0.6f;
@@ -491,8 +490,7 @@ public class PlayerCar : Car
 
     private void OnNitroEnded()
     {
-        NitroWeather nitroWeather = NitroWeather.GetInstance;
-        nitroWeather.OnNitroEnded();
+        NitroWeather.GetInstance.OnNitroEnded();
 
         CameraSizeScaler sizeScaler = CameraSizeScaler.GetInstance;
         sizeScaler.cameraSizeScaleSpeed = 0.6f;

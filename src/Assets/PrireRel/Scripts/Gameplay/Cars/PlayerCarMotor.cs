@@ -58,9 +58,9 @@ public class PlayerCarMotor : CarMotor
 
         _targetCar = targetCar;
 
-        Vector3 delta = transform.position;
-        delta.x = targetCar.transform.position.x;
-        transform.position = delta;
+        Vector3 position = transform.position;
+        position.x = targetCar.transform.position.x;
+        transform.position = position;
 
         prevTargetPosition = targetCar.transform.position;
         _onAppearanceEnded = onAppearanceEnded;
@@ -91,8 +91,8 @@ public class PlayerCarMotor : CarMotor
 		float interpolationSpeed = deltaTime*5;
         transform.position = Vector3.Lerp(transform.position, targetPosition, interpolationSpeed);
 
-        float ydeltawPosition = _targetCar._playerCarView.transform.position.y - PlayerCar._playerCarView.transform.position.y;
-        if (ydeltawPosition < 0)
+        float viewYDelta = _targetCar._playerCarView.transform.position.y - PlayerCar._playerCarView.transform.position.y;
+        if (viewYDelta < 0)
         {
             EndAppearance();
         }
