@@ -1,6 +1,5 @@
 using PrireRel;
 using UnityEngine;
-using UnityEngine.Events;
 
 public class CarPowerupViewController : MonoBehaviour
 {

@@ -1,4 +1,3 @@
-using System;
 using PrireRel;
 using PrireRel.Road;
 using UnityEngine;
